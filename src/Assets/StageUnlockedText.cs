@@ -1,0 +1,27 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class StageUnlockedText : MonoBehaviour
+{
+    public Text myText;
+
+    public BlinkingColor blink;
+
+    void Start ()
+    {
+        blink.enabled = false;
+        myText.enabled = false;
+    }
+
+    void Update ()
+    {
+        if (GameManager.Instance.isGameOver())
+        {
+            if (PlayerPrefs.GetInt("StageWasUnlocked") > (int)0)
+            {
+                blink.enabled = true;
+                myText.enabled = true;
+            }
+        }
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class OnEnableShakeCamera : MonoBehaviour {
+	void OnEnable () {
+		GameManager.Instance.ShakeCamera();
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Debris : MonoBehaviour {
+
+    void OnDisable()
+    {
+        PoolManager.Instance.RespawnPrefab("debris",this.transform.position);
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class DebugGetPowerup1 : MonoBehaviour {
+
+    string wantedPowerup = "?";
+
+}

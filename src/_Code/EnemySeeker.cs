@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class EnemySeeker : MonoBehaviour {
+
+    public LayerMask mask;
+
+}
