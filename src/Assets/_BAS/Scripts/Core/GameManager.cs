@@ -486,7 +486,7 @@ public class GameManager : MonoBehaviour {
         if (playerHp.hp < 1) {
             if (extraLives > 0) {
                 MyDebug.Log("EXTRA LIFE!");
-                ObjectPooler.current.Write("EXTRA LIFE\nUSED!");
+                ObjectPooler.current.Write("EXTRA LIFE\nUSED!", null, 2f);
                 extraLives = 0;
                 playerHp.Reset();
 

@@ -1,0 +1,1 @@
+public enum NPCMovement {homing, direct, sin, circle, dasher, pingPongCircle, lookAt};

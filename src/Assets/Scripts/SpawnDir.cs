@@ -1,0 +1,1 @@
+public enum SpawnDir {top, right, bottom, left};

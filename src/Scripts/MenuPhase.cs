@@ -1,0 +1,1 @@
+public enum MenuPhase {Title, Main, Options, Vehicle, Stage, Game, Paused};

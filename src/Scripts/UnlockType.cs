@@ -1,0 +1,1 @@
+public enum UnlockType {waveCount, stageClearCount, killCount, powerupsUsed, highestStage, deathCount};

@@ -1,0 +1,42 @@
+// Stand-in for UnityEngine's Application: Quit raises a flag the host reads, OpenURL prints the address, CaptureScreenshot writes a blank PNG.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+    public static class Application
+    {
+        public static bool quitRequested;
+        public static int targetFrameRate = -1;
+
+        static readonly byte[] blankPng =
+        {
+            0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A, 0x00, 0x00, 0x00, 0x0D, 0x49, 0x48, 0x44, 0x52,
+            0x00, 0x00, 0x00, 0x01, 0x00, 0x00, 0x00, 0x01, 0x08, 0x02, 0x00, 0x00, 0x00, 0x90, 0x77, 0x53,
+            0xDE, 0x00, 0x00, 0x00, 0x0C, 0x49, 0x44, 0x41, 0x54, 0x78, 0x9C, 0x63, 0x60, 0x60, 0x60, 0x00,
+            0x00, 0x00, 0x04, 0x00, 0x01, 0xF6, 0x17, 0x38, 0x55, 0x00, 0x00, 0x00, 0x00, 0x49, 0x45, 0x4E,
+            0x44, 0xAE, 0x42, 0x60, 0x82
+        };
+
+        public static void Quit()
+        {
+            quitRequested = true;
+        }
+
+        public static void OpenURL(string url)
+        {
+            Console.Out.WriteLine("OpenURL: " + url);
+        }
+
+        public static void CaptureScreenshot(string filename, int superSize)
+        {
+            File.WriteAllBytes(filename, blankPng);
+        }
+
+        internal static void EngineReset()
+        {
+            quitRequested = false;
+            targetFrameRate = -1;
+        }
+    }
+}
