@@ -2158,9 +2158,9 @@ public class GeneralManager : MonoBehaviour
         totalWaveCount = totalWaves;
         continueWave = fromWave;
         continueInProgress = true;
-        wasContinueUsed = true;
         continuesUsed++;
         GoTo(MySceneLoader.loadedLevelName());
+        wasContinueUsed = true;
     }
 
     public List<string> getRecentPowerups()

@@ -6,34 +6,26 @@ public static class MyUtils {
 			180, 195, 210, 225, 240, 255, 270, 285, 300, 315, 330, 345 };
 	static int circleIndex;
 
-	public static Vector3[] shuffledVectors(Vector3[] arr) {
+	static T[] shuffled<T>(T[] arr) {
 		for (int i = 0; i < arr.Length; i++) {
-			Vector3 tmp = arr[i];
+			T tmp = arr[i];
 			int r = Random.Range(i, arr.Length);
 			arr[i] = arr[r];
 			arr[r] = tmp;
 		}
 		return arr;
+	}
+
+	public static Vector3[] shuffledVectors(Vector3[] arr) {
+		return shuffled(arr);
 	}
 
 	public static int[] shuffledIntegers(int[] arr) {
-		for (int i = 0; i < arr.Length; i++) {
-			int tmp = arr[i];
-			int r = Random.Range(i, arr.Length);
-			arr[i] = arr[r];
-			arr[r] = tmp;
-		}
-		return arr;
+		return shuffled(arr);
 	}
 
 	public static GameObject[] shuffledGameObjects(GameObject[] arr) {
-		for (int i = 0; i < arr.Length; i++) {
-			GameObject tmp = arr[i];
-			int r = Random.Range(i, arr.Length);
-			arr[i] = arr[r];
-			arr[r] = tmp;
-		}
-		return arr;
+		return shuffled(arr);
 	}
 
 	// shuffles the angles RandomOnCircle walks through, so successive points spread around the circle

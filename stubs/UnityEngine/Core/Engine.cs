@@ -287,6 +287,13 @@ namespace UnityEngine
         {
             if (original == null)
                 throw new ArgumentException("The Object you want to instantiate is null.");
+            if (!(original is GameObject) && !(original is Component))
+            {
+                Object asset = (Object)Activator.CreateInstance(original.GetType());
+                CopyFields(original, asset, new Dictionary<object, object>());
+                asset.name = original.name + "(Clone)";
+                return asset;
+            }
             GameObject source = original as GameObject ?? ((Component)original).gameObject;
             Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             List<Component> born = new List<Component>();
@@ -368,7 +375,7 @@ namespace UnityEngine
             if (fieldCache.TryGetValue(type, out list))
                 return list;
             list = new List<FieldInfo>();
-            for (Type t = type; t != null && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour) && t != typeof(Transform) && t != typeof(object); t = t.BaseType)
+            for (Type t = type; t != null && t != typeof(Object) && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour) && t != typeof(Transform) && t != typeof(object); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (f.IsNotSerialized || f.IsInitOnly || f.IsLiteral)

@@ -149,7 +149,7 @@ namespace UnityEngine
 
         static void Collect<T>(Transform t, List<T> list, bool includeInactive)
         {
-            if (!includeInactive && !t.gameObject.activeInHierarchy && !t.gameObject.isPrefab)
+            if (!includeInactive && !t.gameObject.activeInHierarchy && !t.root.gameObject.isPrefab)
                 return;
             foreach (Component c in t.gameObject.components)
                 if (c is T x && !c.destroyed)

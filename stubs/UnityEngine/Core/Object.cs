@@ -127,7 +127,10 @@ namespace UnityEngine
                     if (!c.destroyed && type.IsInstanceOfType(c))
                         found.Add(c);
             }
-            return found.ToArray();
+            // As in Unity, the array's element type is the type asked for (callers cast it: `as GameObject[]`).
+            Object[] result = (Object[])Array.CreateInstance(type, found.Count);
+            found.CopyTo(result);
+            return result;
         }
     }
 }
