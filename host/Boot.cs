@@ -25,6 +25,8 @@ public static class Boot
 
     public static void BuildPersistent()
     {
+        // Ads first: MainosManager.Start must run before GeneralManager.Start, which marks remove-ads owned (MainosManager.Start then skips the ad setup).
+        Make.Obj("MainosManager", null, 0, typeof(MainosManager));
         // GeneralManager (with the store listener on the same object, so it lives as long as GeneralManager does).
         GameObject gmObject = Make.Obj("GeneralManager", null, 0, typeof(GeneralManager), typeof(Purchaser));
         GeneralManager gm = gmObject.GetComponent<GeneralManager>();
@@ -212,8 +214,7 @@ public static class Boot
         sm.prepare = Clip("Prepare");
         sm.waveDone = Clip("WaveDone");
 
-        // Ads, gamepad (with its notice prefab), the black fade camera, Google Play Games.
-        Make.Obj("MainosManager", null, 0, typeof(MainosManager));
+        // Gamepad (with its notice prefab), the black fade camera, Google Play Games.
         Make.Obj("JoystickControl", null, 0, typeof(JoystickControl)).GetComponent<JoystickControl>().notifierPrefab = NotifierPrefab();
         CameraBlack black = Make.Obj("CameraBlack", null, 0, typeof(CameraBlack)).GetComponent<CameraBlack>();
         black.myCam = Make.Camera("BlackCamera", black.transform, "Untagged");
@@ -349,6 +350,7 @@ public static class Boot
             seeker.mySphere = Make.Sphere(seeker.gameObject, 104f, true);
             GameObject charge = Make.Obj("ChargingParticle", go.transform, 0, typeof(ParticleSystem), typeof(ChargingParticle));
             charge.GetComponent<ChargingParticle>().myParticles = charge.GetComponent<ParticleSystem>();
+            go.AddComponent<RemoveIfAndroid>().obu = Visual("Turbulence", go.transform, PlayerLayer); // the firing turbulence, not used on mobile
         }, typeof(Rigidbody), typeof(Hitpoints), typeof(Blinky), typeof(PlayerShieldTimer), typeof(PlayerSettings), typeof(PlayerSteer));
     }
 

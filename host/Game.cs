@@ -157,6 +157,8 @@ public static class Game
         StageLibrary library = Make.Obj("StageLibrary", null, 0, typeof(StageLibrary)).GetComponent<StageLibrary>();
         library.stages = grounds;
         library.stages2 = grounds;
+
+        DevTools.BuildGamePanel(canvas);
     }
 
     // A HUD slot: a button with its image, label and pulse tween.

@@ -65,6 +65,7 @@ public static class Menus
         Text statsText = Label("StatsText", stats.transform, "", 300, 160);
         statsText.gameObject.AddComponent<StatsText>().myText = statsText;
         Label("RecordText", stats.transform, "", 980, 160).gameObject.AddComponent<TextRecordData>();
+        stats.SetActive(false); // opened by the STATS button
 
         Transform season = Panel("SeasonPanel", canvas);
         Btn("Season1Button", season, "SEASON 1", () => Season(0), 440, 400);

@@ -56,12 +56,16 @@ public static class Program
                 Hold(w[1], int.Parse(w[2]));
                 break;
             case "touch":
-                Vector2 point = new Vector2(float.Parse(w[1]), float.Parse(w[2]));
-                Input.SetTouches(point);
-                UI.PointerDown(point);
-                Frames(w.Length > 3 ? int.Parse(w[3]) : 1);
+                // touch X Y [X2 Y2 ...] [N]: one finger per point pair, all held together (two on opposite halves = hover)
+                Vector2[] points = new Vector2[(w.Length - 1) / 2];
+                for (int i = 0; i < points.Length; i++)
+                    points[i] = new Vector2(float.Parse(w[1 + 2 * i]), float.Parse(w[2 + 2 * i]));
+                Input.SetTouches(points);
+                foreach (Vector2 point in points)
+                    UI.PointerDown(point);
+                Frames(w.Length % 2 == 0 ? int.Parse(w[w.Length - 1]) : 1);
                 Input.SetTouches();
-                UI.PointerUp(point);
+                UI.PointerUp(points[0]);
                 Frames(1);
                 break;
             case "click":
@@ -77,6 +81,8 @@ public static class Program
                 foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>())
                     if (t.enabled && !string.IsNullOrEmpty(t.text))
                         output.WriteLine("  " + t.name + ": " + t.text.Replace("\n", " / "));
+                foreach (string label in GUI.LastFrameLabels())
+                    output.WriteLine("  OnGUI: " + label);
                 break;
             default:
                 output.WriteLine("unknown command: " + w[0]);

@@ -17,6 +17,7 @@ public static class Scenes
         Add("shop", Menus.BuildShop);
         Add("waiting", Menus.BuildWaiting);
         Add("exit", Menus.BuildExit);
+        Add(DevTools.MainosScene, DevTools.BuildMainosScene);
     }
 
     // The objects that live across scenes are made by the first scene; a run that starts at another scene makes them first.

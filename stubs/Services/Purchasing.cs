@@ -165,6 +165,12 @@ namespace UnityEngine.Purchasing
             bought.Add(productId);
         }
 
+        // Test-only: undoes TestMarkBought (the store account outlives Engine.Reset, so a test that marks must unmark).
+        public static void TestUnmarkBought(string productId)
+        {
+            bought.Remove(productId);
+        }
+
         private class Store : IStoreController, IExtensionProvider, IGooglePlayStoreExtensions
         {
             private readonly IStoreListener listener;

@@ -1,0 +1,293 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+// Shop, ads, saves and tools (issue 5, items 6-9); then the purchase, ad-gating and save rules.
+public class ShopTests
+{
+    static readonly string[] products = { "heli100_remove_ads", "heli100_vehicles", "heli100_powerups" };
+
+    // Runs the host on the typed input and returns what it printed, `show` and the log (Debug.Log) interleaved; no exception may be thrown.
+    static string Run(string scene, string input)
+    {
+        return Log(() => Assert.Equal(0, Program.Run(scene, new StringReader(input), Console.Out)));
+    }
+
+    static string Log(Action action)
+    {
+        TextWriter console = Console.Out;
+        StringWriter log = new StringWriter();
+        Console.SetOut(log);
+        try { action(); }
+        finally { Console.SetOut(console); }
+        return log.ToString();
+    }
+
+    // The objects the first scene makes (GeneralManager with the Purchaser, MainosManager, GPManager...), started and signed in.
+    static GeneralManager Persistent()
+    {
+        Engine.Build(Boot.BuildPersistent);
+        Fresh.Frames(3);
+        return GeneralManager.Instance;
+    }
+
+    static int Saved(string key)
+    {
+        return PlayerPrefsSerializer.Load<int>(key);
+    }
+
+    static void Click(string name)
+    {
+        UI.FindButton(name).onClick.Invoke();
+        Fresh.Frames(1);
+    }
+
+    static string TextOf(string name)
+    {
+        return GameObject.Find(name).GetComponent<Text>().text;
+    }
+
+    [Fact]
+    public void ShopShowsPricesBuysUnpaidAndRestoresTheOwnedProduct()
+    {
+        Fresh.Start();
+        PlayerPrefs.SetInt("AgreementDone", 1);
+        UnityPurchasing.TestMarkBought("heli100_vehicles");
+        try
+        {
+            string s = Run("title", "click ShopButton\nwait 60\nshow\nclick BuyButton\nwait 2\nshow\nwait 450\nclick NextButton\nshow\n"
+                + "click RestoreButton\nwait 480\nshow\n");
+            Assert.Contains("ProductTitleText: REMOVE ADS  / 0,99 €\n  ProductIndexText: 1/3", s);
+            Assert.Contains("OnPurchaseFailed: FAIL. Product: heli100_remove_ads, PurchaseFailureReason: UserCancelled", s);
+            Assert.Contains("scene: waiting", s);
+            Assert.Contains("ProductTitleText: ALL VEHICLES  / 1,99 €", s);
+            string last = s.Substring(s.LastIndexOf("scene:"));
+            Assert.Contains("scene: shop\n  ProductTitleText: <color=#14F8EEFF>OWNED</color>\n  ProductIndexText: 2/3", last);
+            Assert.All(GeneralManager.Instance.vehicleData, v => Assert.True(v.unlockOverride));
+            Assert.False(PlayerPrefs.HasKey("RemoveAdsPurchased"));
+
+            // Buying twice in a row: the second tap within 1 s is ignored.
+            BrowseIAP shop = UnityEngine.Object.FindObjectOfType<BrowseIAP>();
+            string log = Log(() => { shop.DoPurchase(); shop.DoPurchase(); });
+            Assert.Single(Regex.Matches(log, "Attempt to buy"));
+        }
+        finally
+        {
+            UnityPurchasing.TestUnmarkBought("heli100_vehicles");
+        }
+    }
+
+    [Fact]
+    public void AdsBannerAfterALossRewardedContinueAndAnInterstitialOnTheThirdRetry()
+    {
+        Fresh.Start();
+        PlayerPrefs.SetInt("AgreementDone", 1);
+        PlayerPrefsSerializer.Save("HeliSaves7", 1);
+        UnityEngine.Random.InitState(1);
+        // Mission 1 from wave 2 (a continue needs wave 2 or later); the heli is shot down about 7 s in.
+        string s = Run("select", "click CampaignButton\nclick ProceedButton\nclick WavesButton\nclick WaveUpButton\nclick WavesDoneButton\n"
+            + "click StartButton\nwait 540\nshow\nclick ContinueButton\nwait 540\nclick RetryButton\nwait 600\nclick RetryButton\nwait 600\n"
+            + "click RetryButton\nwait 2\n");
+        string firstLoss = s.Substring(0, s.IndexOf("scene: game"));
+        Assert.Contains("HandleAdLoaded event received", firstLoss);
+        Assert.Contains("ContinueText: CONTINUE?", s);
+        Assert.Contains("GAME STARTS. Mission: 1, Wave: 2", s.Substring(s.IndexOf("HandleRewardBasedVideoClosed event received")));
+        string[] aroundAd = s.Split("HandleInterstitialOpened event received");
+        Assert.Equal(2, aroundAd.Length);
+        Assert.Equal(4, Regex.Matches(aroundAd[0], "GAME STARTS").Count);
+        Assert.Equal(4, Regex.Matches(s, "HandleAdLoaded").Count);
+    }
+
+    [Fact]
+    public void ProgressIsKeptAcrossRunsSavedToTheCloudAndRestoredOnANewDevice()
+    {
+        string dir = Fresh.Start();
+        string prefs = Path.Combine(dir, "prefs.txt"), gpgs = Path.Combine(dir, "gpgs.txt");
+        PlayerPrefs.SetInt("AgreementDone", 1);
+        PlayerPrefs.SetInt("StageIndex", 1);
+        PlayerPrefsSerializer.Save("HeliSaves1", 1000);
+        File.WriteAllText(gpgs, "score\tLEADERBOARD_ID_PLACEHOLDER\trival\t5000\n");
+        UnityEngine.Random.InitState(1);
+        Run("game", "wait 480\n");
+        string next = Run(Program.FirstScene, "wait 30\nclick StatsButton\nshow\n");
+        Assert.Contains("WAVES: 1000 / DEATHS: 1", next);
+        Assert.Contains("RankText: WORLD RANK: 2", next);
+
+        File.WriteAllText(prefs, "i\tAgreementDone\t1\n");
+        string restored = Run(Program.FirstScene, "wait 30\nclick StatsButton\nshow\nclick CloudButton\nwait 2\n");
+        Assert.Contains("WAVES: 1000 / DEATHS: 1", restored);
+        Assert.Contains("[Play Games] Saved games UI: 1 save", restored);
+        string cloud = File.ReadAllText(gpgs);
+        Assert.Contains("achievement\tACHIEVEMENT_ID_WAVES\t100", cloud);
+        Assert.Contains("score\tLEADERBOARD_ID_PLACEHOLDER\tlocal\t1000", cloud);
+    }
+
+    [Fact]
+    public void DebugToolsAreHiddenFromThePlayerAndTheAdTestSceneClosesIntoTheGame()
+    {
+        Fresh.Start();
+        PlayerPrefs.SetInt("StageIndex", 1);
+        string s = Run(DevTools.MainosScene, "show\nclick CloseAdButton\nwait 30\nshow\n");
+        Assert.Contains("scene: debugMainos\n  AdText: TEST AD", s);
+        Assert.Contains("Close ad", s);
+        Assert.Contains("scene: game", s.Substring(s.LastIndexOf("scene:")));
+        Assert.DoesNotContain("OnGUI:", s);
+        Assert.DoesNotContain("EnemyFollowText", s);
+        Assert.False(GameManager.Instance.getPlayerTransform().Find("Turbulence").gameObject.activeSelf);
+        Assert.False(Directory.Exists("videokaappaus"));
+    }
+
+    [Fact]
+    public void InATestBuildEachDebugToolRuns()
+    {
+        string dir = Fresh.Start();
+        Run("title", "wait 1\n");
+        Click("LogoButton");
+        Assert.False(GeneralManager.Instance.isStageUnlocked(50));
+        // The developer's test build: MainosManager's useTestAds on (no scene field sets it).
+        typeof(MainosManager).GetField("useTestAds", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(MainosManager.Instance, true);
+        string cwd = Directory.GetCurrentDirectory();
+        Directory.SetCurrentDirectory(dir);
+        try
+        {
+            SceneManager.LoadScene("title");
+            Fresh.Frames(2);
+            Assert.StartsWith("UNLOCKED POWER-UPS", TextOf("PowerupPoolText"));
+            for (int i = 0; i < 7; i++)
+                Click("LogoButton");
+            Assert.True(GeneralManager.Instance.isStageUnlocked(50));
+
+            SceneManager.LoadScene("select");
+            Fresh.Frames(2);
+            Click("EndlessButton");
+            GeneralManager.Instance.BrowseHeli(1);
+            Fresh.Frames(1);
+            Assert.True(GameObject.Find("HeliLockedIcon").activeSelf);
+            Click("DebugStartItemButton");
+            Assert.Equal("START WITH\nSHIELD", TextOf("DebugStartItemButtonLabel"));
+            Click("DebugUnlockHelisButton");
+            Assert.Null(GameObject.Find("HeliLockedIcon"));
+            Click("HeliBackEndlessButton");
+            Click("GalleryButton");
+            Click("DebugPowerupNextButton");
+            Click("DebugPowerupAudioButton");
+            Assert.Equal("2/" + GeneralManager.Instance.powerupData.Length + "\nSMART BOMB", TextOf("DebugPowerupText"));
+            Assert.Same(GeneralManager.Instance.getPowerupAudio("SMART BOMB"), SoundManager.Instance.announcerSource.clip);
+
+            SceneManager.LoadScene("game");
+            Input.SetKey(KeyCode.RightArrow, true);
+            Fresh.Frames(30);
+            Input.SetKey(KeyCode.RightArrow, false);
+            Assert.Matches("^\\d+ FPS$", Assert.Single(GUI.LastFrameLabels()));
+            Assert.StartsWith("ENEMIES\nFOLLOW:\n", TextOf("EnemyFollowText"));
+            Assert.NotEqual(Vector3.zero, GameObject.Find("DevHeli").transform.position);
+            Assert.True(Directory.GetFiles(Path.Combine(dir, "videokaappaus")).Length > 20);
+            Assert.Equal(0, Engine.exceptionCount);
+        }
+        finally
+        {
+            Directory.SetCurrentDirectory(cwd);
+        }
+    }
+
+    [Fact]
+    public void PurchaseFlagsOwnershipIsTheKeyAndEachProductUnlocksItsPart()
+    {
+        Fresh.Start();
+        PlayerPrefs.SetInt("PowerupsPurchased", 0);
+        GeneralManager gm = Persistent();
+        Assert.All(gm.powerupData, p => Assert.True(p.unlockOverride));
+        Assert.DoesNotContain(gm.vehicleData, v => v.unlockOverride);
+
+        // Restoring with nothing bought at the store changes nothing.
+        gm.RestorePurchases();
+        Fresh.Frames(2);
+        Assert.False(MainosManager.Instance.isAlreadyPurchased());
+        Assert.False(gm.isVehiclesIAPPurchased() || gm.isRemoveAdsIAPPurchased());
+        Assert.Equal(3, gm.countContinuesLeft());
+
+        foreach (string id in products)
+            UnityPurchasing.TestMarkBought(id);
+        try
+        {
+            gm.RestorePurchases();
+            Fresh.Frames(2);
+            Assert.True(MainosManager.Instance.isAlreadyPurchased());
+            Assert.True(gm.isRemoveAdsIAPPurchased() && gm.isVehiclesIAPPurchased() && gm.isPowerupsIAPPurchased());
+            Assert.All(gm.vehicleData, v => Assert.True(v.unlockOverride));
+            Assert.True(gm.isHeliUnlocked(gm.vehicleData.Length - 1));
+            Assert.Equal(5, gm.countContinuesLeft());
+        }
+        finally
+        {
+            foreach (string id in products)
+                UnityPurchasing.TestUnmarkBought(id);
+        }
+    }
+
+    [Fact]
+    public void AdGatingCounterAboveTwoNoBannerAfterAWinNothingWhenRemoveAdsOwned()
+    {
+        Fresh.Start();
+        PlayerPrefs.SetInt("StageIndex", 1);
+        Run("game", "wait 30\n");
+        string win = Log(() => { GameManager.Instance.StageClear(); Fresh.Frames(90); });
+        Assert.Contains("STAGE CLEAR", win);
+        Assert.DoesNotContain("HandleAdLoaded", win);
+
+        MainosManager mm = MainosManager.Instance;
+        mm.Retry();
+        mm.Retry();
+        Assert.False(mm.MainosKatko());
+        mm.Retry();
+        Assert.True(mm.MainosKatko());
+        mm.RestoreRemoveAdsIAP();
+        Assert.False(mm.MainosKatko());
+        string ads = Log(() => { mm.RequestBanner(); mm.RequestInterstitial(); Fresh.Frames(2); });
+        Assert.Contains("Cancel banner because purchased", ads);
+        Assert.DoesNotContain("Loaded", ads);
+
+        // The next run starts with remove-ads owned: the game starts without error and asks for no interstitial.
+        Assert.DoesNotContain("HandleInterstitialLoaded", Run("game", "wait 30\n"));
+    }
+
+    [Fact]
+    public void SaveWritesOnlyLargerValuesAndTheCloudSaveMergesByMax()
+    {
+        Fresh.Start();
+        PlayerPrefs.SetInt("StageIndex", 1);
+        PlayerPrefsSerializer.Save("HeliSaves1", 1000);
+        PlayerPrefsSerializer.Save("HeliSaves3", 50);
+        PlayerPrefsSerializer.Save("HeliSaves5", 999);
+        PlayerPrefsSerializer.Save("HeliSaves6", 30);
+        GeneralManager gm = Persistent();
+        Assert.Equal(50, gm.getKillCount());
+        PlayerPrefsSerializer.Save("HeliSaves6", 40);
+        gm.AddKill();
+        gm.GameOver();
+        Fresh.Frames(1);
+        Assert.Equal(51, Saved("HeliSaves3"));
+        Assert.Equal(40, Saved("HeliSaves6"));
+        string achievements = File.ReadAllText(Environment.GetEnvironmentVariable("HELI_GPGS"));
+        Assert.Contains("ACHIEVEMENT_ID_WAVES", achievements);          // 1000 waves > 999
+        Assert.DoesNotContain("ACHIEVEMENT_ID_POWERUPS_USED", achievements); // 999 is not
+        string cloud = PlayerPrefs.GetString("MySaves");                 // kills 51, deaths 30
+
+        // Another device with more kills and fewer deaths: the cloud save merges by max and is used up.
+        Fresh.Start();
+        PlayerPrefsSerializer.Save("HeliSaves3", 80);
+        gm = Persistent();
+        PlayerPrefs.SetString("MySaves", cloud);
+        gm.LoadFromPrefs();
+        Assert.Equal(80, gm.getKillCount());
+        Assert.Equal(30, gm.getDeathCount());
+        Assert.Equal(30, Saved("HeliSaves6"));
+        Assert.False(PlayerPrefs.HasKey("MySaves"));
+    }
+}
