@@ -270,6 +270,7 @@ public static class Stages
 
         // hammer chasing the player's tail: spikes hurt, its beam eats bullets
         GameObject hammer = Solid("Hammer", 6f, 6, typeof(Moukari), typeof(SpawnOnDisable));
+        hammer.GetComponent<Hitpoints>().kamikaze = 30f;
         Moukari moukari = hammer.GetComponent<Moukari>();
         moukari.myCollider = hammer.GetComponent<SphereCollider>();
         moukari.child = C("hammerHead", hammer, 0, 0f, Vector3.forward * 5f, typeof(MeshRenderer)).transform;
