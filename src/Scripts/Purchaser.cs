@@ -108,10 +108,6 @@ public class Purchaser : MonoBehaviour, IStoreListener
             {
                 MainosManager.Instance.RestoreRemoveAdsIAP();
             }
-            else
-            {
-                PlayerPrefs.SetInt("RemoveAdsPurchased", 1);
-            }
         }
         else if (String.Equals(id, kProductIDVehicles, StringComparison.Ordinal))
         {
@@ -119,20 +115,12 @@ public class Purchaser : MonoBehaviour, IStoreListener
             {
                 GeneralManager.Instance.RestoreVehiclesIAP();
             }
-            else
-            {
-                PlayerPrefs.SetInt("VehiclesPurchased", 1);
-            }
         }
         else if (String.Equals(id, kProductIDPowerups, StringComparison.Ordinal))
         {
             if (GeneralManager.Instance != null)
             {
                 GeneralManager.Instance.RestorePowerupsIAP();
-            }
-            else
-            {
-                PlayerPrefs.SetInt("PowerupsPurchased", 1);
             }
         }
         else
