@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Gradient, GradientColorKey and GradientAlphaKey (colour keys and alpha keys, blended by Evaluate).
+// Stand-in for UnityEngine's Gradient, GradientColorKey and GradientAlphaKey (colour keys and alpha keys).
 using System;
 
 namespace UnityEngine
@@ -51,50 +51,6 @@ namespace UnityEngine
         {
             this.colorKeys = colorKeys;
             this.alphaKeys = alphaKeys;
-        }
-
-        public Color Evaluate(float time)
-        {
-            Color c = Color.white;
-            int n = m_ColorKeys.Length;
-            if (n > 0)
-            {
-                c = m_ColorKeys[n - 1].color;
-                if (time <= m_ColorKeys[0].time)
-                {
-                    c = m_ColorKeys[0].color;
-                }
-                for (int i = 1; i < n; i++)
-                {
-                    if (time <= m_ColorKeys[i].time && time > m_ColorKeys[i - 1].time)
-                    {
-                        GradientColorKey k0 = m_ColorKeys[i - 1], k1 = m_ColorKeys[i];
-                        c = Color.Lerp(k0.color, k1.color, (time - k0.time) / (k1.time - k0.time));
-                        break;
-                    }
-                }
-            }
-            float alpha = 1f;
-            n = m_AlphaKeys.Length;
-            if (n > 0)
-            {
-                alpha = m_AlphaKeys[n - 1].alpha;
-                if (time <= m_AlphaKeys[0].time)
-                {
-                    alpha = m_AlphaKeys[0].alpha;
-                }
-                for (int i = 1; i < n; i++)
-                {
-                    if (time <= m_AlphaKeys[i].time && time > m_AlphaKeys[i - 1].time)
-                    {
-                        GradientAlphaKey k0 = m_AlphaKeys[i - 1], k1 = m_AlphaKeys[i];
-                        alpha = Mathf.Lerp(k0.alpha, k1.alpha, (time - k0.time) / (k1.time - k0.time));
-                        break;
-                    }
-                }
-            }
-            c.a = alpha;
-            return c;
         }
 
         private static T[] Sorted<T>(T[] keys, Func<T, float> time)
