@@ -327,6 +327,7 @@ public static class Boot
             go.GetComponent<Rigidbody>().useGravity = false;
             BoxCollider body = Make.Box(go, 8f);
             go.GetComponent<Hitpoints>().isPlayer = true;
+            go.GetComponent<Hitpoints>().remove = false; // the wreck stays and falls at game over
             Blinky blinky = go.GetComponent<Blinky>();
             blinky.enabled = false;
             PlayerShieldTimer shield = go.GetComponent<PlayerShieldTimer>();

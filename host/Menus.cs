@@ -68,8 +68,9 @@ public static class Menus
         stats.SetActive(false); // opened by the STATS button
 
         Transform season = Panel("SeasonPanel", canvas);
-        Btn("Season1Button", season, "SEASON 1", () => Season(0), 440, 400);
-        Btn("Season2Button", season, "SEASON 2", () => Season(1), 840, 400);
+        ButtonHelper helper = root.AddComponent<ButtonHelper>();
+        Btn("Season1Button", season, "SEASON 1", () => helper.SelectSeason(0), 440, 400);
+        Btn("Season2Button", season, "SEASON 2", () => helper.SelectSeason(1), 840, 400);
         SeasonLevels("Season1Levels", season, 0, 440);
         SeasonLevels("Season2Levels", season, 1, 840);
         Label("NewSeasonBadge", season, "NEW!", 900, 450).gameObject.AddComponent<NewNotifier>();
@@ -178,6 +179,7 @@ public static class Menus
         layout.myCanvas = icons.myCanvas;
         layout.startIcon = Make.Image("PowerupIcon", layout.transform, 480, 620).gameObject;
         ((RectTransform)layout.startIcon.transform).sizeDelta = new Vector2(76, 76);
+        layout.startIcon.GetComponent<Image>().raycastTarget = false; // IconsLayout turns it on for the icons with a powerup
         layout.startIcon.AddComponent<PowerupMenuButton>().dataPanel = data;
         Make.Slider("PowerupUnlockSlider", gallery.transform).gameObject.AddComponent<UnlockProgressSlider>().isPowerup = true;
         Image next = Make.Image("NextUnlockIcon", gallery.transform, 1100, 120);
@@ -291,12 +293,5 @@ public static class Menus
         progress.myText = t;
         progress.autoGet = false;
         progress.seasonID = season;
-    }
-
-    // No src method sets the season: the season buttons set GeneralManager's field, then go to the select screen.
-    static void Season(int id)
-    {
-        GeneralManager.Instance.seasonID = id;
-        GeneralManager.Instance.GoTo("select");
     }
 }

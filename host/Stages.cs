@@ -315,8 +315,9 @@ public static class Stages
         GameObject lineBottom = Line("LineBottom", SpawnDir.bottom, lookAt);
         GameObject lineLeft = Line("LineLeft", SpawnDir.left, pingPong);
 
-        // spawners: a nest (SpawnRate + the legacy SpawnWaves, which switches the rate's pattern) and a pooled cop spawner
-        GameObject nest = P("Nest", Boot.EnemyLayer, 0f, typeof(Hitpoints), typeof(SpawnRate), typeof(SpawnWaves));
+        // spawners: a nest (SpawnRate) and a pooled cop spawner. The legacy SpawnWaves is placed nowhere, on purpose: it is a whole
+        // wave driver of its own (SpawnWavesMaster's predecessor) that writes the wave number and the info board, so it cannot ride in a stage.
+        GameObject nest = P("Nest", Boot.EnemyLayer, 0f, typeof(Hitpoints), typeof(SpawnRate));
         nest.GetComponent<Hitpoints>().kamikaze = 12f;
         SpawnRate rate = nest.GetComponent<SpawnRate>();
         rate.enemyType = cloner;
@@ -324,13 +325,6 @@ public static class Stages
         rate.maxCount = 6;
         rate.radius = 150f;
         rate.heightLayer = 74f;
-        SpawnWaves legacy = nest.GetComponent<SpawnWaves>();
-        legacy.spawnTarget = C("nestPos", nest, 0, 0f, Vector3.zero, typeof(CirclePos)).transform;
-        legacy.enemyPrefab = tutorDrone;
-        legacy.enemyBossPrefab = lookAt;
-        legacy.changeSpawnPattern = true;
-        legacy.waveCount = 2;
-        legacy.waveDelay = 3f;
         GameObject copSpawner = P("CopSpawner", Boot.EnemyLayer, 0f, typeof(Hitpoints), typeof(SpawnerCS));
         copSpawner.GetComponent<Hitpoints>().kamikaze = 8f;
         copSpawner.GetComponent<SpawnerCS>().enemyType = new[] { cop };

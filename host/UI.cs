@@ -24,7 +24,7 @@ public static class UI
             Vector3 p = rt.position;
             Vector2 half = rt.sizeDelta * 0.5f;
             if (point.x >= p.x - half.x && point.x <= p.x + half.x && point.y >= p.y - half.y && point.y <= p.y + half.y
-                && rt.GetComponent<IPointerDownHandler>() != null)
+                && rt.GetComponent<IPointerDownHandler>() != null && (rt.GetComponent<Graphic>() == null || rt.GetComponent<Graphic>().raycastTarget))
             {
                 pressed.Add(rt.gameObject);
                 EventSystem.SendPointerDown(rt.gameObject, point);

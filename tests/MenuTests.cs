@@ -90,10 +90,10 @@ public class MenuTests
         Assert.Equal(1f, GameObject.Find("row1__6").GetComponent<Image>().color.a);
 
         shown = Play("select", "click CampaignButton\nwait 3\nclick row1__3\nwait 3\nshow\nclick ProceedButton\n"
-            + "click HeliRightButton\nclick HeliRightButton\nclick HeliRightButton\nshow\nclick HeliRightButton\nclick StartButton\nwait 3\nshow\n");
+            + "click HeliRightButton\nclick HeliRightButton\nclick HeliRightButton\nclick StartButton\nwait 3\nshow\nclick HeliRightButton\nclick StartButton\nwait 3\nshow\n");
         Assert.Contains("StageNameText: MISSION 3", shown);
-        Assert.Contains("HeliUnlockText: LOCKED / (COMPLETE MISSION 30)", shown);
-        Assert.Contains("scene: game", shown);
+        Assert.Contains("HeliUnlockText: LOCKED / (COMPLETE MISSION 30)", Screens(shown)[1]);   // START refused on the locked heli
+        Assert.StartsWith("game", Screens(shown)[2]);
         Assert.Equal("SPARROW", GeneralManager.Instance.getHeliName());
         Assert.Equal(3, PlayerPrefs.GetInt("StageIndex"));
     }
@@ -137,6 +137,10 @@ public class MenuTests
         Assert.True(data.myPanel.activeSelf);
         Assert.Equal("BLADE", data.myTitle.text);
         Assert.Equal("CLEAR 10 WAVES", data.myText.text);
+        UI.PointerUp(new Vector2(573, 620));
+        UI.PointerDown(new Vector2(449, 434));   // an empty cell, past the 18 powerups
+        Fresh.Frames(1);
+        Assert.False(data.myPanel.activeSelf);
     }
 
     [Fact]

@@ -56,11 +56,11 @@ public class PowerupTests
         return to.magnitude < range ? act : "wait 1";
     }
 
-    static int EnemyMissiles()
+    static int Missiles(string name)
     {
         int n = 0;
         foreach (BulletDestroyScript b in UnityEngine.Object.FindObjectsOfType<BulletDestroyScript>())
-            n += b.name.StartsWith("EnemyMissile") ? 1 : 0;
+            n += b.name.StartsWith(name) ? 1 : 0;
         return n;
     }
 
@@ -140,6 +140,26 @@ public class PowerupTests
     }
 
     [Fact]
+    public void MissilesLaunchAgainAfterTargetsDieMidLaunch()
+    {
+        Mission("wait 60\n");
+        GameManager gm = GameManager.Instance;
+        for (int i = 0; i < 300 && gm.myEnemyTargets.Count < 3; i++)
+            Fresh.Frames(1);
+        gm.PowerupPicked("MISSILES", false);
+        gm.HUDNapit.UsePowerup(1);
+        Fresh.Frames(8);   // two missiles away, then all but one target die
+        while (gm.myEnemyTargets.Count > 1)
+            gm.myEnemyTargets[gm.myEnemyTargets.Count - 1].GetComponent<Hitpoints>().Kill();
+        Fresh.Frames(30);
+        int flying = Missiles("HomingMissile");
+        gm.PowerupPicked("MISSILES", false);
+        gm.HUDNapit.UsePowerup(1);
+        Fresh.Frames(3);
+        Assert.Equal(flying + 1, Missiles("HomingMissile"));
+    }
+
+    [Fact]
     public void TheBorderTurnsTheHeliBackWithTheVignetteAndTheThirdCrossingKills()
     {
         List<float> facingIn = new List<float>();   // while outside: heading toward the centre (1) or away (-1)
@@ -178,10 +198,10 @@ public class PowerupTests
     public void AntiCampingMissilesComeWhenTurningOrHoveringOverThreeSeconds()
     {
         Mission("wait 130\nhold A 180\nhold A 180\n");
-        Assert.Equal(0, EnemyMissiles());
+        Assert.Equal(0, Missiles("EnemyMissile"));
         Mission("wait 130\nhold A 230\n");
-        Assert.True(EnemyMissiles() > 0);
+        Assert.True(Missiles("EnemyMissile") > 0);
         Mission("wait 130\ntouch 300 300 900 300 230\n");
-        Assert.True(EnemyMissiles() > 0);
+        Assert.True(Missiles("EnemyMissile") > 0);
     }
 }

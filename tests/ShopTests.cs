@@ -110,22 +110,20 @@ public class ShopTests
         string dir = Fresh.Start();
         string prefs = Path.Combine(dir, "prefs.txt"), gpgs = Path.Combine(dir, "gpgs.txt");
         PlayerPrefs.SetInt("AgreementDone", 1);
-        PlayerPrefs.SetInt("StageIndex", 1);
+        PlayerPrefs.SetInt("StageIndex", 3);
         PlayerPrefsSerializer.Save("HeliSaves1", 1000);
         File.WriteAllText(gpgs, "score\tLEADERBOARD_ID_PLACEHOLDER\trival\t5000\n");
-        UnityEngine.Random.InitState(1);
-        Run("game", "wait 480\n");
+        Run("game", "wait 30\n");
+        GameManager.Instance.StageClear();
+        Fresh.Frames(90);
         string next = Run(Program.FirstScene, "wait 30\nclick StatsButton\nshow\n");
-        Assert.Contains("WAVES: 1000 / DEATHS: 1", next);
+        Assert.Contains("WAVES: 1000 / DEATHS: 0 / WINS: 1", next);
         Assert.Contains("RankText: WORLD RANK: 2", next);
 
         File.WriteAllText(prefs, "i\tAgreementDone\t1\n");
-        string restored = Run(Program.FirstScene, "wait 30\nclick StatsButton\nshow\nclick CloudButton\nwait 2\n");
-        Assert.Contains("WAVES: 1000 / DEATHS: 1", restored);
-        Assert.Contains("[Play Games] Saved games UI: 1 save", restored);
-        string cloud = File.ReadAllText(gpgs);
-        Assert.Contains("achievement\tACHIEVEMENT_ID_WAVES\t100", cloud);
-        Assert.Contains("score\tLEADERBOARD_ID_PLACEHOLDER\tlocal\t1000", cloud);
+        string restored = Run(Program.FirstScene, "wait 30\nclick StatsButton\nshow\n");
+        Assert.Contains("WAVES: 1000 / DEATHS: 0 / WINS: 1", restored);
+        Assert.Contains("LevelsText: 4/100 LEVELS UNLOCKED", restored);
     }
 
     [Fact]

@@ -1547,13 +1547,13 @@ public class GeneralManager : MonoBehaviour
             {
                 cumulativeDeathCount = tmp.deaths;
             }
+            PlayerPrefs.DeleteKey("MySaves"); //delete played game data
+
+            UnlockStagesUntil(highestCompletedStage);
             if (highestStage > highestStageSeason[0])
             {
                 highestStageSeason[0] = highestStage;
             }
-            PlayerPrefs.DeleteKey("MySaves"); //delete played game data
-
-            UnlockStagesUntil(highestCompletedStage);
             //It's considered cheating if wave count can be saved less
 
             if (cumulativeWaveCount > PlayerPrefsSerializer.Load<int>("HeliSaves1"))

@@ -1982,7 +1982,7 @@ public class GameManager : MonoBehaviour {
             if (myEnemyTargets.Count > i) {
                 currentMissile = i;
             }
-            if (myEnemyTargets[currentMissile] != null) {
+            if (currentMissile < myEnemyTargets.Count && myEnemyTargets[currentMissile] != null) {
                 HomingMissile(playerTransform.position, myEnemyTargets[currentMissile].transform);
             }
             yield return new WaitForSeconds(0.1f);
