@@ -18,6 +18,25 @@ public static class Fresh
         return dir;
     }
 
+    // Runs the host on the typed input from the named scene; returns what it printed.
+    public static string Play(string scene, string input, out int code)
+    {
+        StringWriter output = new StringWriter();
+        code = Program.Run(scene, new StringReader(input), output);
+        return output.ToString();
+    }
+
+    // What the action wrote to the console (Debug.Log, the ad and store events).
+    public static string Log(Action action)
+    {
+        TextWriter console = Console.Out;
+        StringWriter log = new StringWriter();
+        Console.SetOut(log);
+        try { action(); }
+        finally { Console.SetOut(console); }
+        return log.ToString();
+    }
+
     public static void Frames(int n)
     {
         for (int i = 0; i < n; i++)

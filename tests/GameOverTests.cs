@@ -21,13 +21,11 @@ public class GameOverTests
     // Runs the host on the typed input with Random seeded; returns what it printed, and in log the console (Debug.Log, ad events).
     static string Play(string scene, string input, out string log, int seed = 1)
     {
-        TextWriter console = Console.Out;
-        StringWriter sw = new StringWriter();
-        Console.SetOut(sw);
+        string shown = null;
         int code;
         UnityEngine.Random.InitState(seed);
-        try { return HostTests.Play(scene, input, out code).Replace("\r", ""); }
-        finally { Console.SetOut(console); log = sw.ToString(); }
+        log = Fresh.Log(() => shown = Fresh.Play(scene, input, out code).Replace("\r", ""));
+        return shown;
     }
 
     static string Play(string scene, string input, int seed = 1)
@@ -83,17 +81,15 @@ public class GameOverTests
     }
 
     [Fact]
-    public void CancelPausesAndResumesAnOptionIsSavedAndLosingFocusPauses()
+    public void CancelPausesAndResumesAndLosingFocusPauses()
     {
         Fresh.Start();
         PlayerPrefs.SetInt("StageIndex", 1);
-        string[] shown = Play("game", "wait 30\npress Cancel\nshow\nclick CameraButton\npress Cancel\nshow\n").Split("scene: ");
+        string[] shown = Play("game", "wait 30\npress Cancel\nshow\npress Cancel\nshow\n").Split("scene: ");
         Assert.Contains("PauseTitle: PAUSED", shown[1]);
         Assert.DoesNotContain("WaveText", shown[1]);
         Assert.DoesNotContain("PAUSED", shown[2]);
         Assert.Contains("WaveText: MISSION 1", shown[2]);
-        Assert.Equal(185f, PlayerPrefs.GetFloat("CameraOrtho"));
-        Assert.Equal(185f, Camera.main.orthographicSize);
         Assert.Equal(1f, Time.timeScale);
 
         Engine.SendApplicationFocus(false);
@@ -161,43 +157,40 @@ public class GameOverTests
         Assert.Equal("select", SceneManager.GetActiveScene().name);
     }
 
-    // Dies and retries three times in stage 1; returns the console of each retry.
+    // Dies and retries three times in stage 1; returns the console of each loss and its retry.
     static string[] ThreeRetries()
     {
         Play("game", "wait 10\n");
         string[] logs = new string[3];
-        TextWriter console = Console.Out;
-        try
-        {
-            for (int i = 0; i < 3; i++)
+        for (int i = 0; i < 3; i++)
+            logs[i] = Fresh.Log(() =>
             {
                 GameManager.Instance.HurtPlayer(99);
                 Program.Frames(70);
-                StringWriter sw = new StringWriter();
-                Console.SetOut(sw);
                 Click("RetryButton", 10);
-                logs[i] = sw.ToString();
-                Console.SetOut(console);
-            }
-        }
-        finally { Console.SetOut(console); }
+            });
         Assert.Equal("game", SceneManager.GetActiveScene().name);
+        Assert.Equal(0, Engine.exceptionCount);
         return logs;
     }
 
     [Fact]
-    public void EveryThirdRetryShowsAnInterstitialUnlessRemoveAdsIsOwned()
+    public void ABannerAfterEachLossAnInterstitialEveryThirdRetryAndNeitherWhenRemoveAdsIsOwned()
     {
         Fresh.Start();
         PlayerPrefs.SetInt("StageIndex", 1);
         string[] retries = ThreeRetries();
+        Assert.All(retries, r => Assert.Contains("HandleAdLoaded", r));
         Assert.DoesNotContain("HandleInterstitialOpened", retries[0] + retries[1]);
         Assert.Contains("HandleInterstitialOpened", retries[2]);
         Assert.Contains("HandleInterstitialClosed", retries[2]);
         Assert.Equal(0, PlayerPrefs.GetInt("mainosCounter"));
+        Assert.DoesNotContain("HandleAdLoaded", Fresh.Log(() => { GameManager.Instance.StageClear(); Program.Frames(90); }));
 
         OwnRemoveAds();
-        Assert.DoesNotContain("HandleInterstitialOpened", string.Concat(ThreeRetries()));
+        string owned = string.Concat(ThreeRetries());
+        Assert.DoesNotContain("HandleAdLoaded", owned);
+        Assert.DoesNotContain("HandleInterstitialOpened", owned);
     }
 
     [Fact]

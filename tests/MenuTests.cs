@@ -11,12 +11,10 @@ public class MenuTests
     // Runs the host on the typed input; returns what it printed, and in log the console (Debug.Log, OpenURL).
     static string Play(string scene, string input, out string log)
     {
-        TextWriter console = Console.Out;
-        StringWriter sw = new StringWriter();
-        Console.SetOut(sw);
+        string shown = null;
         int code;
-        try { return HostTests.Play(scene, input, out code); }
-        finally { Console.SetOut(console); log = sw.ToString(); }
+        log = Fresh.Log(() => shown = Fresh.Play(scene, input, out code));
+        return shown;
     }
 
     static string Play(string scene, string input)

@@ -160,18 +160,23 @@ public class PowerupTests
     }
 
     [Fact]
-    public void TheBorderTurnsTheHeliBackWithTheVignetteAndTheThirdCrossingKills()
+    public void TheBorderTurnsTheHeliBackWithTheVignetteAndTheThirdCrossingOfAWaveKills()
     {
         List<float> facingIn = new List<float>();   // while outside: heading toward the centre (1) or away (-1)
-        bool vignette = false;
-        Queue<string> then = new Queue<string>(new[] { "wait 60", "show" });
+        bool vignette = false, wasOut = false;
+        int crossings = 0;
+        Queue<string> then = new Queue<string>(new[] { "wait 200", "show" });   // after the notice of what the wave unlocked
         string shown = Mission(new Pilot(() =>
         {
             GameManager gm = GameManager.Instance;
             if (gm.isGameOver())
                 return then.Count > 0 ? then.Dequeue() : null;
             Vector3 back = gm.getMovingOrigo() - Heli().position;
-            if (back.magnitude > gm.getCurrentBorderRadius())
+            bool isOut = back.magnitude > gm.getCurrentBorderRadius();
+            if (isOut && !wasOut && ++crossings == 2)
+                gm.WaveDone();   // a wave done: the count starts again
+            wasOut = isOut;
+            if (isOut)
             {
                 facingIn.Add(Vector3.Dot(Heli().forward, back.normalized));
                 vignette |= UnityEngine.Object.FindObjectOfType<SleekRender.SleekRenderPostProcess>().settings.vignetteEnabled;
@@ -181,17 +186,9 @@ public class PowerupTests
         Assert.True(facingIn[0] < -0.9f);
         Assert.Contains(facingIn, f => f > 0f);   // turned back while outside
         Assert.True(vignette);
+        Assert.True(crossings >= 5);   // two before the wave was done, then three more
         Assert.Contains("GameOverText: GAME OVER", shown);
         Assert.True(Heli().GetComponent<Hitpoints>().hp < -90);   // the border's 99
-    }
-
-    [Fact]
-    public void AWaveDoneResetsTheBorderCrossings()
-    {
-        Mission("wait 392\n");
-        GameManager.Instance.WaveDone();
-        Fresh.Frames(110);
-        Assert.False(GameManager.Instance.isGameOver());
     }
 
     [Fact]

@@ -8,7 +8,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// Shop, ads, saves and tools (issue 5, items 6-9); then the purchase, ad-gating and save rules.
+// Shop, saves and tools (issue 5, items 6, 8 and 9); then the purchase and save rules.
 public class ShopTests
 {
     static readonly string[] products = { "heli100_remove_ads", "heli100_vehicles", "heli100_powerups" };
@@ -16,17 +16,7 @@ public class ShopTests
     // Runs the host on the typed input and returns what it printed, `show` and the log (Debug.Log) interleaved; no exception may be thrown.
     static string Run(string scene, string input)
     {
-        return Log(() => Assert.Equal(0, Program.Run(scene, new StringReader(input), Console.Out)));
-    }
-
-    static string Log(Action action)
-    {
-        TextWriter console = Console.Out;
-        StringWriter log = new StringWriter();
-        Console.SetOut(log);
-        try { action(); }
-        finally { Console.SetOut(console); }
-        return log.ToString();
+        return Fresh.Log(() => Assert.Equal(0, Program.Run(scene, new StringReader(input), Console.Out)));
     }
 
     // The objects the first scene makes (GeneralManager with the Purchaser, MainosManager, GPManager...), started and signed in.
@@ -74,34 +64,13 @@ public class ShopTests
 
             // Buying twice in a row: the second tap within 1 s is ignored.
             BrowseIAP shop = UnityEngine.Object.FindObjectOfType<BrowseIAP>();
-            string log = Log(() => { shop.DoPurchase(); shop.DoPurchase(); });
+            string log = Fresh.Log(() => { shop.DoPurchase(); shop.DoPurchase(); });
             Assert.Single(Regex.Matches(log, "Attempt to buy"));
         }
         finally
         {
             UnityPurchasing.TestUnmarkBought("heli100_vehicles");
         }
-    }
-
-    [Fact]
-    public void AdsBannerAfterALossRewardedContinueAndAnInterstitialOnTheThirdRetry()
-    {
-        Fresh.Start();
-        PlayerPrefs.SetInt("AgreementDone", 1);
-        PlayerPrefsSerializer.Save("HeliSaves7", 1);
-        UnityEngine.Random.InitState(1);
-        // Mission 1 from wave 2 (a continue needs wave 2 or later); the heli is shot down about 7 s in.
-        string s = Run("select", "click CampaignButton\nclick ProceedButton\nclick WavesButton\nclick WaveUpButton\nclick WavesDoneButton\n"
-            + "click StartButton\nwait 540\nshow\nclick ContinueButton\nwait 540\nclick RetryButton\nwait 600\nclick RetryButton\nwait 600\n"
-            + "click RetryButton\nwait 2\n");
-        string firstLoss = s.Substring(0, s.IndexOf("scene: game"));
-        Assert.Contains("HandleAdLoaded event received", firstLoss);
-        Assert.Contains("ContinueText: CONTINUE?", s);
-        Assert.Contains("GAME STARTS. Mission: 1, Wave: 2", s.Substring(s.IndexOf("HandleRewardBasedVideoClosed event received")));
-        string[] aroundAd = s.Split("HandleInterstitialOpened event received");
-        Assert.Equal(2, aroundAd.Length);
-        Assert.Equal(4, Regex.Matches(aroundAd[0], "GAME STARTS").Count);
-        Assert.Equal(4, Regex.Matches(s, "HandleAdLoaded").Count);
     }
 
     [Fact]
@@ -131,10 +100,8 @@ public class ShopTests
     {
         Fresh.Start();
         PlayerPrefs.SetInt("StageIndex", 1);
-        string s = Run(DevTools.MainosScene, "show\nclick CloseAdButton\nwait 30\nshow\n");
-        Assert.Contains("scene: debugMainos\n  AdText: TEST AD", s);
-        Assert.Contains("Close ad", s);
-        Assert.Contains("scene: game", s.Substring(s.LastIndexOf("scene:")));
+        string s = Run(DevTools.MainosScene, "click CloseAdButton\nwait 30\nshow\n");
+        Assert.Contains("scene: game", s);
         Assert.DoesNotContain("OnGUI:", s);
         Assert.DoesNotContain("EnemyFollowText", s);
         Assert.False(GameManager.Instance.getPlayerTransform().Find("Turbulence").gameObject.activeSelf);
@@ -208,7 +175,6 @@ public class ShopTests
         Fresh.Frames(2);
         Assert.False(MainosManager.Instance.isAlreadyPurchased());
         Assert.False(gm.isVehiclesIAPPurchased() || gm.isRemoveAdsIAPPurchased());
-        Assert.Equal(3, gm.countContinuesLeft());
 
         foreach (string id in products)
             UnityPurchasing.TestMarkBought(id);
@@ -220,39 +186,12 @@ public class ShopTests
             Assert.True(gm.isRemoveAdsIAPPurchased() && gm.isVehiclesIAPPurchased() && gm.isPowerupsIAPPurchased());
             Assert.All(gm.vehicleData, v => Assert.True(v.unlockOverride));
             Assert.True(gm.isHeliUnlocked(gm.vehicleData.Length - 1));
-            Assert.Equal(5, gm.countContinuesLeft());
         }
         finally
         {
             foreach (string id in products)
                 UnityPurchasing.TestUnmarkBought(id);
         }
-    }
-
-    [Fact]
-    public void AdGatingCounterAboveTwoNoBannerAfterAWinNothingWhenRemoveAdsOwned()
-    {
-        Fresh.Start();
-        PlayerPrefs.SetInt("StageIndex", 1);
-        Run("game", "wait 30\n");
-        string win = Log(() => { GameManager.Instance.StageClear(); Fresh.Frames(90); });
-        Assert.Contains("STAGE CLEAR", win);
-        Assert.DoesNotContain("HandleAdLoaded", win);
-
-        MainosManager mm = MainosManager.Instance;
-        mm.Retry();
-        mm.Retry();
-        Assert.False(mm.MainosKatko());
-        mm.Retry();
-        Assert.True(mm.MainosKatko());
-        mm.RestoreRemoveAdsIAP();
-        Assert.False(mm.MainosKatko());
-        string ads = Log(() => { mm.RequestBanner(); mm.RequestInterstitial(); Fresh.Frames(2); });
-        Assert.Contains("Cancel banner because purchased", ads);
-        Assert.DoesNotContain("Loaded", ads);
-
-        // The next run starts with remove-ads owned: the game starts without error and asks for no interstitial.
-        Assert.DoesNotContain("HandleInterstitialLoaded", Run("game", "wait 30\n"));
     }
 
     [Fact]

@@ -46,7 +46,7 @@ public class StageTests
         Assert.Equal(0, GeneralManager.Instance.getKillCount() + GeneralManager.Instance.getWaveCount() + GeneralManager.Instance.getStageCount());
 
         int code;
-        string next = HostTests.Play("boot", "wait 30\nclick StartButton\nshow\n", out code);
+        string next = Fresh.Play("boot", "wait 30\nclick StartButton\nshow\n", out code);
         Assert.True(GeneralManager.Instance.isTutorialDone());
         Assert.Contains("Season1Levels: 1/100 LEVELS UNLOCKED", next);
     }
@@ -61,7 +61,7 @@ public class StageTests
         PlayerPrefsSerializer.Save("HeliSaves7", 1); // the tutorial is done: mission 1 open
         PlayerPrefsSerializer.Save("HeliSaves1", 2); // two waves cleared before: the next one unlocks SWIRL
         int code;
-        string shown = HostTests.Play("boot", "wait 30\nclick StartButton\nclick Season1Button\nwait 60\nclick CampaignButton\n"
+        string shown = Fresh.Play("boot", "wait 30\nclick StartButton\nclick Season1Button\nwait 60\nclick CampaignButton\n"
             + "click ProceedButton\nclick WavesButton\nclick WaveUpButton\nclick WaveUpButton\nclick WaveUpButton\nclick WavesDoneButton\n"
             + "click StartButton\nwait 150\nshow\nhold A 170\nhold A 170\nhold A 90\nshow\nhold A 90\nshow\nwait 90\nshow\nwait 90\nshow\n"
             + "wait 200\nclick NextButton\nwait 60\nshow\n", out code);
@@ -82,7 +82,7 @@ public class StageTests
         UnityEngine.Random.InitState(2);
         PlayerPrefs.SetInt("StageIndex", 1); // waits for each wave's enemies
         int code;
-        HostTests.Play("title", "", out code);
+        Fresh.Play("title", "", out code);
         GeneralManager.Instance.SetStartWave(4);
         GeneralManager.Instance.GoTo("game");
         Fresh.Frames(10);
@@ -104,7 +104,7 @@ public class StageTests
         // a stage that does not wait: the next wave comes while the last one's enemies live, and no wave is counted done
         Fresh.Start();
         PlayerPrefs.SetInt("StageIndex", 11);
-        HostTests.Play("game", "wait 450\n", out code);
+        Fresh.Play("game", "wait 450\n", out code);
         Assert.Equal(2, GameManager.Instance.getCurrentWave());
         Assert.True(GameManager.Instance.getAliveEnemyCount() > 2);
         Assert.Equal(0, GeneralManager.Instance.getWaveCount());
@@ -116,7 +116,7 @@ public class StageTests
         Fresh.Start();
         PlayerPrefs.SetInt("StageIndex", 1);
         int code;
-        HostTests.Play("game", "wait 5\n", out code);
+        Fresh.Play("game", "wait 5\n", out code);
         GameManager.Instance.StageClear();
         Assert.Equal(1, PlayerPrefs.GetInt("StageWasUnlocked"));
         Assert.Equal(2, PlayerPrefs.GetInt("StageIndex"));
@@ -124,14 +124,14 @@ public class StageTests
 
         // mission 1 again, mission 2 already open: completed, but no new unlock
         PlayerPrefs.SetInt("StageIndex", 1);
-        HostTests.Play("game", "wait 5\n", out code);
+        Fresh.Play("game", "wait 5\n", out code);
         GameManager.Instance.StageClear();
         Assert.Equal(0, PlayerPrefs.GetInt("StageWasUnlocked"));
         Assert.Equal(1, PlayerPrefs.GetInt("StageWasCompleted"));
         Assert.Equal(2, PlayerPrefsSerializer.Load<int>("HeliSaves7"));
 
         // mission 2 lost: mission 3 stays locked
-        HostTests.Play("game", "wait 5\n", out code);
+        Fresh.Play("game", "wait 5\n", out code);
         GameManager.Instance.HurtPlayer(99);
         Fresh.Frames(2);
         Assert.True(GameManager.Instance.isGameOver());

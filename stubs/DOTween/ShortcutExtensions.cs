@@ -38,14 +38,12 @@ namespace DG.Tweening
 
         public static Tweener DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
         {
-            Quaternion startRot = target.rotation;
-            return Rotate(target, target.eulerAngles, endValue, duration, mode, q => target.rotation = q, startRot);
+            return Rotate(target, target.eulerAngles, endValue, duration, q => target.rotation = q);
         }
 
         public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
         {
-            Quaternion startRot = target.localRotation;
-            return Rotate(target, target.localEulerAngles, endValue, duration, mode, q => target.localRotation = q, startRot);
+            return Rotate(target, target.localEulerAngles, endValue, duration, q => target.localRotation = q);
         }
 
         public static Tweener DOScale(this Transform target, float endValue, float duration)
@@ -59,17 +57,12 @@ namespace DG.Tweening
                 v => set(snapping ? (float)Math.Round(v.x) : v.x));
         }
 
-        // As DOTween: Euler angles are interpolated; Fast takes the short way round on each axis, FastBeyond360 the literal
-        // difference; the AxisAdd modes add the end value as a rotation on top of the start (world or local axes).
-        static Tweener Rotate(Transform target, Vector3 start, Vector3 end, float duration, RotateMode mode, Action<Quaternion> set, Quaternion startRot)
+        // As DOTween's Fast mode (the only one the game uses; the others go as Fast): Euler angles are interpolated the short
+        // way round on each axis.
+        static Tweener Rotate(Transform target, Vector3 start, Vector3 end, float duration, Action<Quaternion> set)
         {
-            if (mode == RotateMode.WorldAxisAdd)
-                return new Tweener(target, Vector3.zero, end, duration, v => set(Quaternion.Euler(v) * startRot));
-            if (mode == RotateMode.LocalAxisAdd)
-                return new Tweener(target, Vector3.zero, end, duration, v => set(startRot * Quaternion.Euler(v)));
             Vector3 change = end - start;
-            if (mode == RotateMode.Fast)
-                change = new Vector3(Shortest(change.x), Shortest(change.y), Shortest(change.z));
+            change = new Vector3(Shortest(change.x), Shortest(change.y), Shortest(change.z));
             return new Tweener(target, start, start + change, duration, v => set(Quaternion.Euler(v)));
         }
 

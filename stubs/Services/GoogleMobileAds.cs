@@ -1,23 +1,17 @@
 // Stand-in for the Google Mobile Ads plugin (GoogleMobileAds.Api): no network; an ad that is asked for loads on a later frame.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace GoogleMobileAds.Api
 {
     public static class MobileAds
     {
-        internal static string appId;
-        internal static bool iOSAppPauseOnBackground;
-
         public static void Initialize(string appId)
         {
-            MobileAds.appId = appId;
         }
 
         public static void SetiOSAppPauseOnBackground(bool pause)
         {
-            iOSAppPauseOnBackground = pause;
         }
 
         // Calls each handler, skipping those whose target is a destroyed UnityEngine.Object (a listener that is gone).
@@ -41,11 +35,6 @@ namespace GoogleMobileAds.Api
 
     public class AdRequest
     {
-        internal readonly List<string> keywords = new List<string>();
-        internal readonly Dictionary<string, string> extras = new Dictionary<string, string>();
-        internal DateTime? birthday;
-        internal bool? tagForChildDirectedTreatment;
-
         private AdRequest()
         {
         }
@@ -56,25 +45,21 @@ namespace GoogleMobileAds.Api
 
             public Builder AddKeyword(string keyword)
             {
-                request.keywords.Add(keyword);
                 return this;
             }
 
             public Builder SetBirthday(DateTime birthday)
             {
-                request.birthday = birthday;
                 return this;
             }
 
             public Builder TagForChildDirectedTreatment(bool tag)
             {
-                request.tagForChildDirectedTreatment = tag;
                 return this;
             }
 
             public Builder AddExtra(string key, string value)
             {
-                request.extras[key] = value;
                 return this;
             }
 
@@ -119,17 +104,10 @@ namespace GoogleMobileAds.Api
         public event EventHandler<EventArgs> OnAdClosed;
         public event EventHandler<EventArgs> OnAdLeavingApplication;
 
-        internal readonly string adUnitId;
-        internal readonly AdSize adSize;
-        internal readonly AdPosition position;
-        internal bool loaded;
         private bool destroyed;
 
         public BannerView(string adUnitId, AdSize adSize, AdPosition position)
         {
-            this.adUnitId = adUnitId;
-            this.adSize = adSize;
-            this.position = position;
         }
 
         public void LoadAd(AdRequest request)
@@ -138,7 +116,6 @@ namespace GoogleMobileAds.Api
             {
                 if (!destroyed)
                 {
-                    loaded = true;
                     MobileAds.Raise(OnAdLoaded, this, EventArgs.Empty);
                 }
             });
@@ -147,7 +124,6 @@ namespace GoogleMobileAds.Api
         public void Destroy()
         {
             destroyed = true;
-            loaded = false;
         }
     }
 
@@ -159,13 +135,11 @@ namespace GoogleMobileAds.Api
         public event EventHandler<EventArgs> OnAdClosed;
         public event EventHandler<EventArgs> OnAdLeavingApplication;
 
-        internal readonly string adUnitId;
         private bool loaded;
         private bool destroyed;
 
         public InterstitialAd(string adUnitId)
         {
-            this.adUnitId = adUnitId;
         }
 
         public void LoadAd(AdRequest request)
@@ -227,7 +201,6 @@ namespace GoogleMobileAds.Api
         public event EventHandler<EventArgs> OnAdClosed;
         public event EventHandler<EventArgs> OnAdLeavingApplication;
 
-        internal string adUnitId;
         private bool loaded;
 
         private RewardBasedVideoAd()
@@ -236,7 +209,6 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request, string adUnitId)
         {
-            this.adUnitId = adUnitId;
             Engine.RunNextFrame(() =>
             {
                 loaded = true;

@@ -36,11 +36,6 @@ namespace UnityEngine
             set { owner.tag = value; }
         }
 
-        public bool CompareTag(string t)
-        {
-            return owner.tag == t;
-        }
-
         public T GetComponent<T>()
         {
             return owner.GetComponent<T>();
@@ -189,16 +184,6 @@ namespace UnityEngine
         public void CancelInvoke(string methodName)
         {
             invokes.RemoveAll(i => i.method == methodName);
-        }
-
-        public bool IsInvoking()
-        {
-            return invokes.Count > 0;
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return invokes.Exists(i => i.method == methodName);
         }
     }
 }

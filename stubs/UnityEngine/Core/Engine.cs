@@ -25,12 +25,7 @@ namespace UnityEngine
         static readonly Dictionary<Type, List<FieldInfo>> fieldCache = new Dictionary<Type, List<FieldInfo>>();
         static List<Component> deferred;
 
-        internal static event Action AfterUpdate;
-        internal static event Action AfterLateUpdate;
-
         public static int exceptionCount { get; private set; }
-
-        public static event Action<Exception> ExceptionThrown;
 
         internal static void RunNextFrame(Action a)
         {
@@ -45,7 +40,6 @@ namespace UnityEngine
                 e = e.InnerException;
             exceptionCount++;
             Console.Out.WriteLine(e.GetType().FullName + ": " + e.Message + "\n" + e.StackTrace);
-            ExceptionThrown?.Invoke(e);
         }
 
         public static void Guard(Action a)
@@ -484,12 +478,10 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in snapshot)
                 RunCoroutinesAndInvokes(mb);
             Guard(DG.Tweening.DOTween.EngineUpdate);
-            AfterUpdate?.Invoke();
             foreach (MonoBehaviour mb in snapshot)
                 if (mb.started)
                     Tick(mb, "LateUpdate");
             Guard(Renderer.EngineUpdateVisibility);
-            AfterLateUpdate?.Invoke();
             ForEachLive("OnGUI");
             EndOfFrame();
         }

@@ -78,11 +78,6 @@ namespace UnityEngine
             Engine.ActivationChanged(this, before);
         }
 
-        public bool CompareTag(string t)
-        {
-            return tag == t;
-        }
-
         public T AddComponent<T>() where T : Component
         {
             return (T)AddComponent(typeof(T));
@@ -194,11 +189,6 @@ namespace UnityEngine
                 if (!go.destroyed && go.tag == tag && go.activeInHierarchy)
                     return go;
             return null;
-        }
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            return FindWithTag(tag);
         }
 
         public static GameObject CreatePrimitive(PrimitiveType type)

@@ -17,11 +17,6 @@ namespace UnityEngine
             set { objectName = value; }
         }
 
-        public int GetInstanceID()
-        {
-            return instanceId;
-        }
-
         static bool IsNull(Object o)
         {
             return ReferenceEquals(o, null) || o.destroyed;
@@ -63,12 +58,6 @@ namespace UnityEngine
         {
             if (!IsNull(obj))
                 Engine.ScheduleDestroy(obj, t);
-        }
-
-        public static void DestroyImmediate(Object obj)
-        {
-            if (!IsNull(obj))
-                Engine.DestroyNow(obj);
         }
 
         public static void DontDestroyOnLoad(Object target)

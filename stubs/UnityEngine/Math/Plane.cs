@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Plane (normal and distance; Raycast, distance to a point).
+// Stand-in for UnityEngine's Plane (normal and distance; Raycast).
 using System;
 
 namespace UnityEngine
@@ -31,16 +31,6 @@ namespace UnityEngine
         {
             get { return m_Distance; }
             set { m_Distance = value; }
-        }
-
-        public float GetDistanceToPoint(Vector3 point)
-        {
-            return Vector3.Dot(m_Normal, point) + m_Distance;
-        }
-
-        public bool GetSide(Vector3 point)
-        {
-            return GetDistanceToPoint(point) > 0f;
         }
 
         public bool Raycast(Ray ray, out float enter)

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Rect (x, y, width, height; edges, centre, Contains, Overlaps).
+// Stand-in for UnityEngine's Rect (x, y, width, height; edges, centre, Contains).
 using System;
 using System.Globalization;
 
@@ -52,11 +52,6 @@ namespace UnityEngine
         public bool Contains(Vector3 point)
         {
             return Contains(new Vector2(point.x, point.y));
-        }
-
-        public bool Overlaps(Rect other)
-        {
-            return other.xMax > xMin && other.xMin < xMax && other.yMax > yMin && other.yMin < yMax;
         }
 
         public override string ToString()

@@ -22,17 +22,6 @@ namespace UnityEngine
             }
         }
 
-        public Bounds bounds
-        {
-            get
-            {
-                Vector3 min, max, sphereCenter;
-                float sphereRadius;
-                EngineShape(out min, out max, out sphereCenter, out sphereRadius);
-                return new Bounds((min + max) * 0.5f, max - min);
-            }
-        }
-
         // World AABB of the shape; a sphere also gives its centre and radius (radius < 0 means a box).
         internal virtual void EngineShape(out Vector3 min, out Vector3 max, out Vector3 sphereCenter, out float sphereRadius)
         {

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Debug: Log prints the message on its own line to standard output, warnings and errors prefixed; draw calls draw nothing.
+// Stand-in for UnityEngine's Debug: Log prints the message on its own line to standard output, errors prefixed; draw calls draw nothing.
 using System;
 
 namespace UnityEngine
@@ -8,11 +8,6 @@ namespace UnityEngine
         public static void Log(object message)
         {
             Console.Out.WriteLine(Text(message));
-        }
-
-        public static void LogWarning(object message)
-        {
-            Console.Out.WriteLine("Warning: " + Text(message));
         }
 
         public static void LogError(object message)

@@ -31,7 +31,6 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> keysPressedSince = new HashSet<KeyCode>();
         static readonly HashSet<string> hostButtons = new HashSet<string>();
         static readonly HashSet<string> buttonsPressedSince = new HashSet<string>();
-        static readonly Dictionary<string, float> hostAxes = new Dictionary<string, float>();
         static Vector2[] hostTouches = new Vector2[0];
 
         // What the game sees during the current frame.
@@ -39,10 +38,8 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
         static readonly HashSet<string> buttons = new HashSet<string>();
         static readonly HashSet<string> buttonsDown = new HashSet<string>();
-        static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         static Touch[] touches = new Touch[0];
         static bool mouseHeld;
-        static bool mouseDown;
         static Vector3 mousePos;
 
         public static void SetKey(KeyCode key, bool held)
@@ -59,11 +56,6 @@ namespace UnityEngine
                 buttonsPressedSince.Add(name);
             else if (!held)
                 hostButtons.Remove(name);
-        }
-
-        public static void SetAxis(string name, float value)
-        {
-            hostAxes[name] = value;
         }
 
         public static void SetTouches(params Vector2[] points)
@@ -85,10 +77,6 @@ namespace UnityEngine
             buttonsDown.UnionWith(buttonsPressedSince);
             buttonsPressedSince.Clear();
 
-            axes.Clear();
-            foreach (KeyValuePair<string, float> a in hostAxes)
-                axes[a.Key] = a.Value;
-
             Touch[] last = touches;
             touches = new Touch[hostTouches.Length];
             for (int i = 0; i < touches.Length; i++)
@@ -98,9 +86,7 @@ namespace UnityEngine
                     phase = last[i].position == hostTouches[i] ? TouchPhase.Stationary : TouchPhase.Moved;
                 touches[i] = new Touch { fingerId = i, position = hostTouches[i], phase = phase };
             }
-            bool wasHeld = mouseHeld;
             mouseHeld = touches.Length > 0;
-            mouseDown = mouseHeld && !wasHeld;
             if (mouseHeld)
                 mousePos = new Vector3(touches[0].position.x, touches[0].position.y, 0f);
         }
@@ -111,16 +97,13 @@ namespace UnityEngine
             keysPressedSince.Clear();
             hostButtons.Clear();
             buttonsPressedSince.Clear();
-            hostAxes.Clear();
             hostTouches = new Vector2[0];
             keys.Clear();
             keysDown.Clear();
             buttons.Clear();
             buttonsDown.Clear();
-            axes.Clear();
             touches = new Touch[0];
             mouseHeld = false;
-            mouseDown = false;
             mousePos = Vector3.zero;
 
             // The platform's other static state starts over with the engine too.
@@ -155,8 +138,7 @@ namespace UnityEngine
 
         public static float GetAxis(string axisName)
         {
-            float value;
-            axes.TryGetValue(axisName, out value);
+            float value = 0f;
             if (axisName == "Horizontal")
                 value += KeyAxis(KeyCode.RightArrow, KeyCode.D) - KeyAxis(KeyCode.LeftArrow, KeyCode.A);
             else if (axisName == "Vertical")
@@ -172,11 +154,6 @@ namespace UnityEngine
         public static bool GetMouseButton(int button)
         {
             return button == 0 && mouseHeld;
-        }
-
-        public static bool GetMouseButtonDown(int button)
-        {
-            return button == 0 && mouseDown;
         }
 
         public static Vector3 mousePosition

@@ -111,11 +111,6 @@ namespace UnityEngine
             positions[index] = position;
         }
 
-        public Vector3 GetPosition(int index)
-        {
-            return positions[index];
-        }
-
         public void SetWidth(float start, float end)
         {
             startWidth = start;

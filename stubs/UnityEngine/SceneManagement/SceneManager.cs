@@ -13,7 +13,6 @@ namespace UnityEngine.SceneManagement
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public bool allowSceneActivation { get; set; } = true;
     }
 
     public static class SceneManager

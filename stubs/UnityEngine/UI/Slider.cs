@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI.Slider: a value clamped to minValue..maxValue; onValueChanged fires only when it changes.
+// Stand-in for UnityEngine.UI.Slider: a value clamped to 0..1; onValueChanged fires only when it changes.
 using System;
 using UnityEngine.Events;
 
@@ -12,8 +12,6 @@ namespace UnityEngine.UI
         }
 
         public RectTransform fillRect;
-        [SerializeField] float m_MinValue = 0f;
-        [SerializeField] float m_MaxValue = 1f;
         [SerializeField] float m_Value = 0f;
         [NonSerialized] SliderEvent m_OnValueChanged;
 
@@ -28,26 +26,6 @@ namespace UnityEngine.UI
             set { m_OnValueChanged = value; }
         }
 
-        public float minValue
-        {
-            get { return m_MinValue; }
-            set
-            {
-                m_MinValue = value;
-                Set(m_Value);
-            }
-        }
-
-        public float maxValue
-        {
-            get { return m_MaxValue; }
-            set
-            {
-                m_MaxValue = value;
-                Set(m_Value);
-            }
-        }
-
         public float value
         {
             get { return m_Value; }
@@ -56,7 +34,7 @@ namespace UnityEngine.UI
 
         void Set(float input)
         {
-            float v = input < m_MinValue ? m_MinValue : (input > m_MaxValue ? m_MaxValue : input);
+            float v = input < 0f ? 0f : (input > 1f ? 1f : input);
             if (v == m_Value)
                 return;
             m_Value = v;
