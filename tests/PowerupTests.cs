@@ -146,6 +146,7 @@ public class PowerupTests
         GameManager gm = GameManager.Instance;
         for (int i = 0; i < 300 && gm.myEnemyTargets.Count < 3; i++)
             Fresh.Frames(1);
+        Assert.True(gm.myEnemyTargets.Count >= 3);
         gm.PowerupPicked("MISSILES", false);
         gm.HUDNapit.UsePowerup(1);
         Fresh.Frames(8);   // two missiles away, then all but one target die
