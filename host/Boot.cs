@@ -90,7 +90,7 @@ public static class Boot
             v.shieldMeshes = new[] { new Mesh { name = "Shield1" }, new Mesh { name = "Shield2" }, new Mesh { name = "Shield3" } };
             ShieldTexture t = go.GetComponent<ShieldTexture>();
             t.rendi = v.rendi;
-            t.myTextures = new[] { new Texture2D { name = "Shield1" }, new Texture2D { name = "Shield2" }, new Texture2D { name = "Shield3" } };
+            t.myTextures = new[] { new Texture2D(1, 1) { name = "Shield1" }, new Texture2D(1, 1) { name = "Shield2" }, new Texture2D(1, 1) { name = "Shield3" } };
         }, typeof(MeshRenderer), typeof(MeshFilter), typeof(ShieldVisuals), typeof(ShieldTexture));
         pm.autoMissileMarker = P("AutoMissileMarker", 0, 10f, go =>
         {
@@ -100,7 +100,7 @@ public static class Boot
             m.rendi = go.GetComponent<MeshRenderer>();
             m.particles = go.GetComponent<ParticleSystem>();
             m.line = line;
-            m.myTextures = new[] { new Texture2D { name = "Marker1" }, new Texture2D { name = "Marker2" } };
+            m.myTextures = new[] { new Texture2D(1, 1) { name = "Marker1" }, new Texture2D(1, 1) { name = "Marker2" } };
             m.myColors = new[] { Color.cyan, Color.red };
             m.myGradients = new[] { new Gradient(), new Gradient() };
             m.lineMat = new[] { Make.Mat("Bolt1"), Make.Mat("Bolt2") };

@@ -135,7 +135,7 @@ public static class Stages
         warning.GetComponent<ObjectDestroyer>().lifespan = 1.2f;
         GameObject shield = P("EnemyShield", 0, 0f, typeof(MeshRenderer), typeof(TextureAnimator));
         shield.GetComponent<TextureAnimator>().m_Renderer = shield.GetComponent<MeshRenderer>();
-        shield.GetComponent<TextureAnimator>().m_Textures = new Texture[] { new Texture2D { name = "shieldA" }, new Texture2D { name = "shieldB" } };
+        shield.GetComponent<TextureAnimator>().m_Textures = new Texture[] { new Texture2D(1, 1) { name = "shieldA" }, new Texture2D(1, 1) { name = "shieldB" } };
 
         // NPC flyers, one for each movement
         GameObject tutorDrone = Npc("TutorDrone", NPCMovement.lookAt, 1, null);

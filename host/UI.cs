@@ -19,17 +19,35 @@ public static class UI
 
     public static void PointerDown(Vector2 point)
     {
+        Transform hit = null;
         foreach (RectTransform rt in Object.FindObjectsOfType<RectTransform>())
+            if (rt.parent == null)
+                hit = Topmost(rt, point, hit);
+        while (hit != null && hit.GetComponent<IPointerDownHandler>() == null)
+            hit = hit.parent;
+        if (hit != null)
         {
-            Vector3 p = rt.position;
-            Vector2 half = rt.sizeDelta * 0.5f;
-            if (point.x >= p.x - half.x && point.x <= p.x + half.x && point.y >= p.y - half.y && point.y <= p.y + half.y
-                && rt.GetComponent<IPointerDownHandler>() != null && (rt.GetComponent<Graphic>() == null || rt.GetComponent<Graphic>().raycastTarget))
-            {
-                pressed.Add(rt.gameObject);
-                EventSystem.SendPointerDown(rt.gameObject, point);
-            }
+            pressed.Add(hit.gameObject);
+            EventSystem.SendPointerDown(hit.gameObject, point);
         }
+    }
+
+    // As Unity's raycast: of the raycast-target graphics under the point, the one drawn last (a parent before its children, siblings
+    // in order) takes the touch; its handler, on it or a parent, gets it, and what it covers gets nothing.
+    static Transform Topmost(Transform t, Vector2 point, Transform hit)
+    {
+        if (!t.gameObject.activeSelf)
+            return hit;
+        Graphic g = t.GetComponent<Graphic>();
+        RectTransform rt = t as RectTransform;
+        Vector3 p = t.position;
+        Vector2 half = rt != null ? rt.sizeDelta * 0.5f : Vector2.zero;
+        if (g != null && g.enabled && g.raycastTarget && rt != null
+            && point.x >= p.x - half.x && point.x <= p.x + half.x && point.y >= p.y - half.y && point.y <= p.y + half.y)
+            hit = t;
+        foreach (Transform child in t)
+            hit = Topmost(child, point, hit);
+        return hit;
     }
 
     public static void PointerUp(Vector2 point)

@@ -97,6 +97,11 @@ public class GameOverTests
         Assert.True(GameManager.Instance.isPaused());
         Assert.Equal(0f, Time.timeScale);
         Assert.NotNull(UI.FindButton("ResumeButton"));
+        Assert.True(SoundManager.Instance.musicSource.isPlaying); // the pause on a lost focus leaves the music on
+        Click("MusicButton", 1);
+        Click("MusicButton", 1);
+        Click("ResumeButton", 1);
+        Assert.True(SoundManager.Instance.musicSource.isPlaying);
     }
 
     // Continues until the panel offers none: returns how many were taken; the other kind of button is never offered.

@@ -139,6 +139,10 @@ public class MenuTests
         UI.PointerDown(new Vector2(449, 434));   // an empty cell, past the 18 powerups
         Fresh.Frames(1);
         Assert.False(data.myPanel.activeSelf);
+        Make.Image("Cover", data.transform, 263, 620);   // an image drawn over SHIELD takes its presses
+        UI.PointerDown(new Vector2(263, 620));
+        Fresh.Frames(1);
+        Assert.False(data.myPanel.activeSelf);
     }
 
     [Fact]

@@ -226,5 +226,12 @@ public class ShopTests
         Assert.Equal(30, gm.getDeathCount());
         Assert.Equal(30, Saved("HeliSaves6"));
         Assert.False(PlayerPrefs.HasKey("MySaves"));
+
+        // A leaderboard wave count above the local one raises it, and what those waves unlock opens.
+        Fresh.Start();
+        gm = Persistent();
+        gm.UnlockWavesUntil(10);
+        Assert.Equal(10, gm.getWaveCount());
+        Assert.Contains(gm.powerupPool, p => p.myName == "BLADE");
     }
 }

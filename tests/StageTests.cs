@@ -138,5 +138,21 @@ public class StageTests
         Assert.Equal(0, PlayerPrefs.GetInt("StageWasUnlocked"));
         Assert.False(GeneralManager.Instance.isStageUnlocked(3));
         Assert.Equal(2, PlayerPrefs.GetInt("StageIndex"));
+
+        // the second season has its own unlocks: its mission 2 is new there though the first season's is open
+        PlayerPrefs.SetInt("StageIndex", 1);
+        Fresh.Play("game", "wait 5\n", out code);
+        GeneralManager.Instance.seasonID = 1;
+        GameManager.Instance.StageClear();
+        Assert.Equal(1, PlayerPrefs.GetInt("StageWasUnlocked"));
+
+        // and its progress stays its own across a reload: the first season stays at mission 2
+        PlayerPrefsSerializer.Save("HeliSaves8", 5);
+        Fresh.Play("game", "wait 5\n", out code);
+        GeneralManager.Instance.seasonID = 1;
+        GameManager.Instance.StageClear();
+        Fresh.Play("title", "", out code);
+        Assert.Equal(2, GeneralManager.Instance.getHighestStage(0));
+        Assert.Equal(5, GeneralManager.Instance.getHighestStage(1));
     }
 }

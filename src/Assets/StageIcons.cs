@@ -116,7 +116,7 @@ public class StageIcons : MonoBehaviour
         {
             if (GeneralManager.Instance.isStageUnlocked(e)) { iconColors[e].a = 1f; }
             else { iconColors[e].a = 0.4f; }
-            stageIcons[e].color = iconColors[e];
+            stageIcons[e].color = stageIcons[e].sprite == null ? Color.clear : iconColors[e];
         }
     }
 

@@ -509,8 +509,8 @@ public class GeneralManager : MonoBehaviour
         {
             int after = t + 1;
             if (after >= stageList.Count)
-            { //preventing null error
-                after = stageList.Count - 1;
+            { //the last stage has no next stage to validate against
+                continue;
             }
             if (stageList[after] != null && stageList[t] != null && stageList[after].unlocked && !stageList[t].completed)
             {
@@ -551,8 +551,8 @@ public class GeneralManager : MonoBehaviour
         {
             int after = t + 1;
             if (after >= stageList2.Count)
-            { //preventing null error
-                after = stageList2.Count - 1;
+            { //the last stage has no next stage to validate against
+                continue;
             }
             if (stageList2[after] != null && stageList2[t] != null && stageList2[after].unlocked && !stageList2[t].completed)
             {
@@ -632,6 +632,7 @@ public class GeneralManager : MonoBehaviour
         { //if cumulative count already bigger than what's in the leaderboard, skip
             return;
         }
+        cumulativeWaveCount = lbCount;
         CheckHeliUnlocks(false);
         CheckPowerupUnlocks();
         thisRoundUnlocks = new List<string>(); //can't use same unlocks multiple times
@@ -789,6 +790,20 @@ public class GeneralManager : MonoBehaviour
         return retur;
     }
 
+    private int getHighestStageCompleted(int sid)
+    {
+        int retur = 0;
+        List<StageData> list = sid < 1 ? stageList : stageList2;
+        for (int i = 0; i < list.Count; i++)
+        {
+            if (list[i].completed)
+            {
+                retur = i;
+            }
+        }
+        return retur;
+    }
+
     public bool isTutorialDone()
     {
         bool ret = false;
@@ -924,9 +939,10 @@ public class GeneralManager : MonoBehaviour
 
     public bool isCurrentStageCompleted()
     {
-        if(stageList.Count > getCurrentStageIndex() && stageList[getCurrentStageIndex()] != null)
+        List<StageData> list = seasonID < 1 ? stageList : stageList2;
+        if(list.Count > getCurrentStageIndex() && list[getCurrentStageIndex()] != null)
         {
-            return stageList[getCurrentStageIndex()].completed;
+            return list[getCurrentStageIndex()].completed;
         }
         return false;
     }
@@ -934,10 +950,11 @@ public class GeneralManager : MonoBehaviour
     public bool isNextAlreadyUnlocked()
     {
         int id = getCurrentStageIndex()+1;
+        List<StageData> list = seasonID < 1 ? stageList : stageList2;
 
-        if (stageList.Count > id && stageList[id] != null) 
+        if (list.Count > id && list[id] != null) 
         {
-            return stageList[id].unlocked;
+            return list[id].unlocked;
         }
         return false;
     }
@@ -1426,7 +1443,7 @@ public class GeneralManager : MonoBehaviour
         tmp.waves = cumulativeWaveCount;
         tmp.wins = cumulativeStageCount;
         tmp.kills = cumulativeKillCount;
-        tmp.highestCompletedStage = getHighestStageCompleted();
+        tmp.highestCompletedStage = getHighestStageCompleted(0); //restored into the first season
         tmp.powerups = cumulativePowerupCount;
         tmp.deaths = cumulativeDeathCount;
         PlayerPrefsSerializer.Save("MySaves", tmp);
@@ -1549,7 +1566,7 @@ public class GeneralManager : MonoBehaviour
             }
             PlayerPrefs.DeleteKey("MySaves"); //delete played game data
 
-            UnlockStagesUntil(highestCompletedStage);
+            UnlockStagesUntil(tmp.highestCompletedStage);
             if (highestStage > highestStageSeason[0])
             {
                 highestStageSeason[0] = highestStage;
@@ -1862,7 +1879,10 @@ public class GeneralManager : MonoBehaviour
 
     public void CheckHeliUnlocks(bool notify)
     {
-        highestStage = getHighestStageUnlocked();
+        if (seasonID < 1) //highestStage is saved and loaded as the first season's
+        {
+            highestStage = getHighestStageUnlocked();
+        }
         highestCompletedStage = getHighestStageCompleted();
         if (vehicleData != null && vehicleData.Length > 0)
         {

@@ -39,7 +39,7 @@ public class ResolutionPreset : MonoBehaviour {
                 Screen.SetResolution(secondSize, max, true);
             }
 
-            string newResolution = Screen.width + "x" + Screen.height;
+            string newResolution = scrWidth > scrHeight ? max + "x" + secondSize : secondSize + "x" + max;
             PlayerPrefs.SetString("CurrentResolution", newResolution); // Temporal value, not to override original value from settings.
         }
         

@@ -4,6 +4,7 @@ public class FirstBootSettings : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
+        bool firstBoot = !PlayerPrefs.HasKey("VideoFX");
         if (PlayerPrefs.HasKey("StageWasCompleted")) {
             PlayerPrefs.DeleteKey("StageWasCompleted");
         }
@@ -37,7 +38,7 @@ public class FirstBootSettings : MonoBehaviour {
             PlayerPrefs.SetInt("VideoFXSetting", 1);
         }
 
-        if (!PlayerPrefs.HasKey("VideoFX")) {
+        if (firstBoot) {
             QualitySettings.SetQualityLevel(0, true);
         }
 

@@ -5,7 +5,7 @@ public class HasPlayerRatedApp : MonoBehaviour
     public GameObject rateButton;
 
 	// Use this for initialization
-	void Start () 
+	void OnEnable () 
     {
         rateButton.SetActive(false);
 

@@ -80,6 +80,7 @@ public class MainosManager : MonoBehaviour
 
 
 			#if UNITY_IOS
+			myAppID = appleAppID;
 			myBannerID = appleBannerID;
 			myInterstitialID = appleInterstitialID;
 			myRewardedVideoID = appleRewardedVideoID;

@@ -290,7 +290,7 @@ public class SoundManager : MonoBehaviour {
         if (setMusicVolume >= volSteps.Length)
         {
             setMusicVolume = 0;
-            if (musicSource.isPlaying) musicSource.Stop();
+            if (musicSource.isPlaying) musicSource.Pause();
         }
         else if (setMusicVolume < 0)
         {

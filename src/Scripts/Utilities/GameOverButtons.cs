@@ -13,6 +13,7 @@ public class GameOverButtons : MonoBehaviour {
 	public Text creditsLeft;
 
 	void OnEnable () {
+		retryButton.SetActive (true);
 		blackFrame.SetActive (false);
 		thumbsUp.SetActive (false);
 		nextButton.SetActive (false);

@@ -1,11 +1,12 @@
 using UnityEngine;
 using System.IO;
 using System;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 
 public class PlayerPrefsSerializer
 {
-    public static BinaryFormatter bf = new BinaryFormatter();
+    public static BinaryFormatter bf = new BinaryFormatter { Binder = new SavedTypesBinder() };
     public static void Save(string prefKey, System.Object serializableObject)
     {
         MemoryStream memoryStream = new MemoryStream();
@@ -45,5 +46,22 @@ public class PlayerPrefsSerializer
         T returnObject = (T)bf.Deserialize(memoryStream);
 
         return returnObject;
+    }
+}
+
+// Lets the formatter build only the types that the game saves (an int, SaveData): a stored string naming any other type is refused.
+class SavedTypesBinder : SerializationBinder
+{
+    public override Type BindToType(string assemblyName, string typeName)
+    {
+        if (typeName == typeof(int).FullName)
+        {
+            return typeof(int);
+        }
+        if (typeName == typeof(SaveData).FullName)
+        {
+            return typeof(SaveData);
+        }
+        throw new SerializationException("Not a saved type: " + typeName);
     }
 }
