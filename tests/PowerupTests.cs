@@ -99,6 +99,20 @@ public class PowerupTests
     }
 
     [Fact]
+    public void AutoTargetFromThePauseMenuAimsTheGunAtAnEnemyBehind()
+    {
+        Mission("wait 60\nclick PauseButton\nclick AutoTargetButton\nclick ResumeButton\n");
+        GameManager gm = GameManager.Instance;
+        for (int i = 0; i < 300 && gm.myEnemyTargets.Count == 0; i++)
+            Fresh.Frames(1);
+        GameObject enemy = gm.myEnemyTargets[0];
+        enemy.transform.position = Heli().position - Heli().forward * 40f;
+        Fresh.Frames(10);
+        Vector3 toEnemy = enemy.transform.position - Heli().position;
+        Assert.True(Vector3.Angle(Heli().GetComponentInChildren<PlayerGun>().transform.forward, toEnemy) < 20f);
+    }
+
+    [Fact]
     public void BubblesFlownIntoFillTheSlotsAndTheShieldSlotGivesTheShield()
     {
         // Circle until a bubble shows and fly into it, until one slot holds SHIELD; then use that slot.

@@ -111,6 +111,20 @@ public class StageTests
     }
 
     [Fact]
+    public void StartWaveBelowOneStartsTheStageAtItsFirstWave()
+    {
+        Fresh.Start();
+        int code;
+        Fresh.Play("title", "", out code);
+        PlayerPrefs.SetInt("StageIndex", 1);
+        GeneralManager.Instance.SetStartWave(0);   // below the waves menu's least
+        GeneralManager.Instance.GoTo("game");
+        Fresh.Frames(200);
+        Assert.Equal(0, Engine.exceptionCount);
+        Assert.Equal(1, GameManager.Instance.getCurrentWave());
+    }
+
+    [Fact]
     public void ClearUnlocksTheNextStageOnlyOnceAndALossUnlocksNothing()
     {
         Fresh.Start();

@@ -167,7 +167,7 @@ public class SpawnWavesMaster : MonoBehaviour
         }
         else if (startFromWave < 1)
         {
-            startFromWave = 0;
+            startFromWave = 1;
         }
 
         if (GeneralManager.Instance)

@@ -75,6 +75,7 @@ public class TeslaCoil : MonoBehaviour
             return;
         }
 
+        b = tgt;
         endsAt = Time.time + duration;
     }
 
@@ -125,6 +126,7 @@ public class TeslaCoil : MonoBehaviour
 
         if (b == null)
         {
+            lineRenderer.enabled = false;
             return;
         }
 

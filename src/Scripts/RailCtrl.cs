@@ -68,11 +68,11 @@ public class RailCtrl : MonoBehaviour {
         { 
             if(JoystickControl.Instance.getLeftStick().x < -0.1f)
             {
-            this.rotDir = -1;
+            this.rotDir = 1;
             }
             else if (JoystickControl.Instance.getLeftStick().x > 0.1f)
             {
-                this.rotDir = 1;
+                this.rotDir = -1;
             }
         }
 

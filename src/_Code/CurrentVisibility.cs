@@ -24,6 +24,8 @@ public class CurrentVisibility : MonoBehaviour {
         if (firstTimeSeen && !isVisible)
             secondsBeenNotVisible += Time.deltaTime;
 
+        if (secondsBeenNotVisible > removeAfter)
+            OnBecameInvisible();
     }
 
     void OnEnable()

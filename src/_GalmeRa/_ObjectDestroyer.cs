@@ -7,10 +7,11 @@ public class ObjectDestroyer : MonoBehaviour {
 	public bool destroyInGameOver;
 
 	void OnEnable () {
+		float life = lifespan;
 		if (randomize) {
-			lifespan = Random.Range (lifespan/2.0f, lifespan);
+			life = Random.Range (lifespan/2.0f, lifespan);
 		}
-		Invoke("Destroy", lifespan);
+		Invoke("Destroy", life);
 	}
 
 	void Destroy () {

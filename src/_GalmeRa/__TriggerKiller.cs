@@ -24,6 +24,7 @@ public class TriggerKiller : MonoBehaviour {
 			bool isMorrisheli = true;
 			stayed = 0.0f;
 			if (useTriggerStay) return;
+			if (other.gameObject.GetComponent<Hitpoints>() == null) return;
 			if (Time.time < nextDamage) {
 				return;
 			}
@@ -42,6 +43,7 @@ public class TriggerKiller : MonoBehaviour {
 			stayed += Time.deltaTime;
 
 			if (stayed < stayTreshold) return;
+			stayed = 0.0f;
 			if (useHitpoints) {
 				hitpoints--;
 				if (hitpoints < 1) this.gameObject.SetActive(false);

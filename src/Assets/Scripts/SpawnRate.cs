@@ -83,6 +83,7 @@ public class SpawnRate : MonoBehaviour {
 
         Vector3 veloDir = GameManager.Instance.getPlayerVelocity().normalized * radius;
         veloDir.y = 0;
+        if (veloDir == Vector3.zero) { CircleSpawn(); return; }
 
         Vector3 spawnPoint = player.position + veloDir;
         Vector3 aim = -veloDir;

@@ -67,7 +67,7 @@ public class PlayerGun : MonoBehaviour {
 		}
 		
 		if (JoystickControl.Instance.isConnected()) {
-			myTargetingMode = TargetingMode.forward;
+			myTargetingMode = GameManager.Instance.isAutoTarget() ? TargetingMode.autoTarget : TargetingMode.forward;
 			if (JoystickControl.Instance.isLeftTriggerPressed() && JoystickControl.Instance.isRightTriggerPressed()) {
 				if (Time.time > nextMachinegunFire) {
 					Machinegun ();
@@ -90,7 +90,7 @@ public class PlayerGun : MonoBehaviour {
 			}
 		}
 		else {
-			myTargetingMode=TargetingMode.autoFrontSide;
+			myTargetingMode=GameManager.Instance.isAutoTarget() ? TargetingMode.autoTarget : TargetingMode.autoFrontSide;
 			if (GameManager.Instance.Both()) {
 				if (Time.time > nextMachinegunFire) {
 					Machinegun ();

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 
 public class ObjectPooler : MonoBehaviour
 {
@@ -42,8 +43,9 @@ public class ObjectPooler : MonoBehaviour
         copy.SetActive(true);
         Destroy(copy, duration);
     }
-    void Start()
+    IEnumerator Start()
     {
+        yield return null; // the pool manager fills its pools in its own Start
         pooledShield = PoolManager.Instance.GetPrefab("shield");
         pooledShield.SetActive(false);
     }
