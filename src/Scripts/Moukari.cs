@@ -56,7 +56,7 @@ public class Moukari : MonoBehaviour {
 		if (rotMagnitude > 0) {
 			transform.rotation = Quaternion.LookRotation(curVel, Vector3.up);
 		}
-		child.Rotate (child.right* Mathf.Clamp(rotMagnitude, 0, 30), Space.World);
+		child.Rotate (child.right* Mathf.Clamp(rotMagnitude, 0, 30) * Time.deltaTime * 60f, Space.World); // 30 degrees per frame at 60 fps
 
 	}
 	void RemoveLine(){

@@ -61,6 +61,11 @@ public class StagePooler : MonoBehaviour
         this.specialPieces = new List<GameObject>();
         this.takenGridPoints = new List<Vector2>();
 
+        for (int i = 0; i < this.busyGos.Count; i++)
+        {
+            Destroy(this.busyGos[i]);
+        }
+
         this.busyGos = new List<GameObject>(); // Just wipe away.
 
         Destroy(this.gameObject);
@@ -222,6 +227,7 @@ public class StagePooler : MonoBehaviour
             {
                 GameObject tmp = this.uncommonStagePieces[i];
                 this.uncommonStagePieces.RemoveAt(i);
+                this.busyGos.Add(tmp);
                 this.nextUncommonAt = Time.timeSinceLevelLoad + 9f;
                 return tmp;
             }
@@ -238,6 +244,7 @@ public class StagePooler : MonoBehaviour
             {
                 GameObject tmp = this.specialPieces[i];
                 this.specialPieces.RemoveAt(i);
+                this.busyGos.Add(tmp);
                 return tmp;
             }
         }

@@ -130,7 +130,7 @@ public class StagePopulate : MonoBehaviour
             {
                 if (Time.time > this.waitingEndsAt)
                 {
-                    this.waitForVisit = false;
+                    this.visited = true; // Odotus ohi: kierrätetään kuin vierailtu.
                 }
             }
             else

@@ -25,7 +25,7 @@ public class DevJoy : MonoBehaviour {
         playerDir*=speed;
         playerDir = Quaternion.Euler(0,45,0)*playerDir;
 
-        Quaternion rotaatio = Quaternion.LookRotation(playerDir, Vector3.up);
+        Quaternion rotaatio = playerDir == Vector3.zero ? player.rotation : Quaternion.LookRotation(playerDir, Vector3.up);
         player.rotation = Quaternion.Lerp(player.rotation, rotaatio, Time.deltaTime*speed);
 
 

@@ -9,7 +9,7 @@ public class TowerCtrl : MonoBehaviour
 		if( GameManager.Instance.isGameOver() ==  true )
 			return;
 		
-		Quaternion _lookRotation = Quaternion.LookRotation( transform.position - GameManager.Instance.getPlayerTransform().position, Vector3.up );
+		Quaternion _lookRotation = Quaternion.LookRotation( GameManager.Instance.getPlayerTransform().position - transform.position, Vector3.up );
 		transform.rotation = _lookRotation;
 	}
 	

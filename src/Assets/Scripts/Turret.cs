@@ -54,8 +54,16 @@ public class Turret : MonoBehaviour
 		}
 	}
 	
+	void OnEnable()
+	{
+		if( crosshair != null )
+			crosshair.gameObject.SetActive( true );
+	}
+	
 	void OnDisable()
 	{
 		CancelInvoke();
+		if( crosshair != null )
+			crosshair.gameObject.SetActive( false );
 	}
 }

@@ -187,7 +187,7 @@ public class Twins : MonoBehaviour
 		
 		for( int i = 1; i < count - 1; i++ ) //skip first and last
 		{
-			line.SetPosition( i, ( t1.position + diff * i / count ) + randomPos[ posIndex ] );
+			line.SetPosition( i, ( t1.position + diff * i / ( count - 1 ) ) + randomPos[ posIndex ] );
 			
 			posIndex++;
 			if( posIndex >= randomPosCount )

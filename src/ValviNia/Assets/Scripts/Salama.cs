@@ -29,6 +29,7 @@ public class Salama : MonoBehaviour {
 		if(lineRenderer == null){
 			Debug.Log("lineRenderer missing");
 			Destroy(this);
+			return;
 		}
 		CreateRandomPositions();
 		if(b != null)

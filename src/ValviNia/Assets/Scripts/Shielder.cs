@@ -16,12 +16,14 @@ public class Shielder : MonoBehaviour {
 			npc = GetComponent<NPC>();
 		}else{
 			Destroy(this);
+			return;
 		}
 
 		if(GetComponent<Hitpoints>() != null){
 			hp = GetComponent<Hitpoints>();
 		}else{
 			Destroy(this);
+			return;
 		}
 		visualShield = Instantiate(shieldPrefab, transform.position, Quaternion.identity) as GameObject;
 		tShield = visualShield.transform;

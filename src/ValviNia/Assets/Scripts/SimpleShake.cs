@@ -15,6 +15,10 @@ public class SimpleShake : MonoBehaviour {
 		CreateRandomPositions();
 	}
 
+	void OnDisable(){
+		transform.localPosition = originalPos;
+	}
+
 	void Update(){
 		if(Time.time > updateShakeAt){
 			ShakeMe();

@@ -525,6 +525,7 @@ public class GameManager : MonoBehaviour {
                         if (chargedBulletCount > 0) {
                             if(player!=null){
                             cachedPlayerSettings.ChargedShot();
+                            chargedBulletCount--;
                             }
                             ShakeCamera();
                         }
@@ -610,6 +611,7 @@ public class GameManager : MonoBehaviour {
                         if (chargedBulletCount > 0) {
                             if(player!=null){
                             cachedPlayerSettings.ChargedShot();
+                            chargedBulletCount--;
                             }
                             ShakeCamera();
                         }
