@@ -40,11 +40,13 @@ public static class UI
             return hit;
         Graphic g = t.GetComponent<Graphic>();
         RectTransform rt = t as RectTransform;
-        Vector3 p = t.position;
-        Vector2 half = rt != null ? rt.sizeDelta * 0.5f : Vector2.zero;
-        if (g != null && g.enabled && g.raycastTarget && rt != null
-            && point.x >= p.x - half.x && point.x <= p.x + half.x && point.y >= p.y - half.y && point.y <= p.y + half.y)
-            hit = t;
+        if (g != null && rt != null && g.enabled && g.raycastTarget)
+        {
+            Vector3 p = rt.position;
+            Vector2 half = rt.sizeDelta * 0.5f;
+            if (point.x >= p.x - half.x && point.x <= p.x + half.x && point.y >= p.y - half.y && point.y <= p.y + half.y)
+                hit = t;
+        }
         foreach (Transform child in t)
             hit = Topmost(child, point, hit);
         return hit;
