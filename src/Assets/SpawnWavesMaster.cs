@@ -393,7 +393,7 @@ public class SpawnWavesMaster : MonoBehaviour
         spawnTargetScript.NextPos();
 
         // spawn new enemy unit by wave index
-        GameObject go = Instantiate(waves[currentWave].enemyPrefab[currentEnemyIndex], spawnTarget.position, spawnTarget.rotation) as GameObject;
+        GameObject go = Instantiate(waves[currentWave].enemyPrefab[currentEnemyIndex], spawnTarget.position, spawnTarget.rotation);
         string nam = waves[currentWave].enemyPrefab[currentEnemyIndex].name;
         go.name = "enemy_ID" + enemyID + "__" + currentEnemyIndex + " _" + nam;
 

@@ -32,8 +32,8 @@ public class SplitCloner : MonoBehaviour
 
     private void Split()
     {
-        GameObject go = (GameObject)Instantiate(gameObject, transform.position + transform.right * dist, UnityEngine.Random.rotation);
-        GameObject go2 = (GameObject)Instantiate(gameObject, transform.position - transform.right * dist, UnityEngine.Random.rotation);
+        GameObject go = Instantiate(gameObject, transform.position + transform.right * dist, UnityEngine.Random.rotation);
+        GameObject go2 = Instantiate(gameObject, transform.position - transform.right * dist, UnityEngine.Random.rotation);
         go.transform.localScale = initScale * splitSize;
         go2.transform.localScale = initScale * splitSize;
         go.GetComponent<SplitCloner>().Setup();

@@ -47,7 +47,7 @@ public class StageIcons : MonoBehaviour
 
         if (separateZeroLevel)
         {
-            GameObject instance = (GameObject)Instantiate(startIcon);
+            GameObject instance = Instantiate(startIcon);
             instance.name = "row0_intro";
             instance.transform.SetParent(startIcon.transform.parent, false);
             instance.transform.position = startIcon.transform.position;
@@ -72,7 +72,7 @@ public class StageIcons : MonoBehaviour
         {
             for (int e = 0; e < x; e++)
             {
-                GameObject instance = (GameObject)Instantiate(startIcon);
+                GameObject instance = Instantiate(startIcon);
                 int ii = (i+1);
                 int ee = (e+1);
                 instance.name = "row" + ii + "__" + ee;

@@ -17,7 +17,7 @@ public class StageUnlockedText : MonoBehaviour
     {
         if (GameManager.Instance.isGameOver())
         {
-            if (PlayerPrefs.GetInt("StageWasUnlocked") > (int)0)
+            if (PlayerPrefs.GetInt("StageWasUnlocked") > 0)
             {
                 blink.enabled = true;
                 myText.enabled = true;

@@ -54,7 +54,7 @@ public class TitlePhase : MonoBehaviour
         PlayerPrefs.SetInt("StageIndex", 0);
         GeneralManager.Instance.seasonID = 0;
 
-        if ((bool)SoundManager.Instance)
+        if (SoundManager.Instance)
         {
             SoundManager.Instance.MenuClick();
             SoundManager.Instance.PlayAmbient(false);

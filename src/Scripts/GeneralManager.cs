@@ -1538,8 +1538,7 @@ public class GeneralManager : MonoBehaviour
     {
         if (PlayerPrefs.HasKey("MySaves") && PlayerPrefs.GetString("MySaves").Length>1)
         {
-            SaveData tmp = new SaveData();
-            tmp = PlayerPrefsSerializer.Load<SaveData>("MySaves");
+            SaveData tmp = PlayerPrefsSerializer.Load<SaveData>("MySaves");
             if (tmp.waves > cumulativeWaveCount)
             {
                 cumulativeWaveCount = tmp.waves;

@@ -28,7 +28,7 @@ public class RailTwins : MonoBehaviour {
         this.line = this.GetComponent<LineRenderer>();
         this.rail.TieToGM(false);
         if (!this.myHp) this.myHp = this.GetComponent<Hitpoints>(); // before the copy, so the twin gets its own
-        GameObject others = Instantiate(this.gameObject, this.myTransform.position - this.myTransform.right * 70f, Quaternion.identity) as GameObject;
+        GameObject others = Instantiate(this.gameObject, this.myTransform.position - this.myTransform.right * 70f, Quaternion.identity);
         others.name = "cloned_rail_twin";
         this.twinTransform = others.transform;
         this.rail.lapSpeed = this.getSpeed();

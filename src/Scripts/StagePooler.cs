@@ -110,7 +110,7 @@ public class StagePooler : MonoBehaviour
     private void Awake()
     {
         current = this;
-        this.starteri = Instantiate(this.starterPiece, Vector3.zero, Quaternion.identity) as GameObject;
+        this.starteri = Instantiate(this.starterPiece, Vector3.zero, Quaternion.identity);
         this.starteri.SetActive(true);
         this.starteri.name = "STARTER_GROUND_ZERO";
     }
@@ -139,7 +139,7 @@ public class StagePooler : MonoBehaviour
 
         for (int i = 0; i < this.count; i++)
         {
-            GameObject piece = Instantiate(this.variousPieces[UnityEngine.Random.Range(0, this.variousPieces.Length)]) as GameObject;
+            GameObject piece = Instantiate(this.variousPieces[UnityEngine.Random.Range(0, this.variousPieces.Length)]);
             piece.SetActive(false);
             this.stagePieces.Add(piece);
         }
@@ -154,7 +154,7 @@ public class StagePooler : MonoBehaviour
             uncommonPieces = MyUtils.shuffledGameObjects(uncommonPieces);
             for (int i = 0; i < uncommonPieces.Length; i++)
             {
-                GameObject piece = Instantiate(this.uncommonPieces[i]) as GameObject;
+                GameObject piece = Instantiate(this.uncommonPieces[i]);
                 piece.SetActive(false);
                 this.uncommonStagePieces.Add(piece);
             }
@@ -170,7 +170,7 @@ public class StagePooler : MonoBehaviour
             uniquePieces = MyUtils.shuffledGameObjects(uniquePieces);
             for (int i = 0; i < uniquePieces.Length; i++)
             {
-                GameObject piece = Instantiate(this.uniquePieces[i]) as GameObject;
+                GameObject piece = Instantiate(this.uniquePieces[i]);
                 piece.SetActive(false);
                 this.specialPieces.Add(piece);
             }

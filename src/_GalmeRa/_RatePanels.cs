@@ -25,8 +25,7 @@ public class RatePanels : MonoBehaviour {
 		clicked = true;
 		PlayerPrefs.SetInt ("BootCount", 999); // cancel forever
 		PlayerPrefs.SetInt ("RatingDone", 1);
-		string hakutieto = string.Empty;
-		hakutieto = "market://details?id=com.example.heli";
+		string hakutieto = "market://details?id=com.example.heli";
 		Application.OpenURL(hakutieto);
 		Onwards();
 	}

@@ -388,8 +388,8 @@ public class Hitpoints : MonoBehaviour {
         {
             RestoreMaterials();
 
-            GameObject copyLeft = Instantiate(gameObject, transform.position + transform.right * dist, transform.rotation) as GameObject;
-            GameObject copyRight = Instantiate(gameObject, transform.position - transform.right * dist, transform.rotation) as GameObject;
+            GameObject copyLeft = Instantiate(gameObject, transform.position + transform.right * dist, transform.rotation);
+            GameObject copyRight = Instantiate(gameObject, transform.position - transform.right * dist, transform.rotation);
 
             // stop it from calling awake/start methods
             copyLeft.SetActive(false);

@@ -24,7 +24,7 @@ public class IconsLayout : MonoBehaviour
         {
             for (int j = 0; j < x; j++)
             {
-                GameObject icon = Instantiate(startIcon) as GameObject;
+                GameObject icon = Instantiate(startIcon);
 
                 icon.transform.SetParent(startIcon.transform.parent, false);
 

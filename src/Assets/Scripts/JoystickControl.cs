@@ -257,7 +257,7 @@ public class JoystickControl : MonoBehaviour
         if (notifierPrefab && GameObject.Find("Canvas") != null)
         {
             // log-objekti
-            GameObject effectObject = Instantiate(notifierPrefab) as GameObject;
+            GameObject effectObject = Instantiate(notifierPrefab);
 
             // tekstiä tänne
             Notifier notifier = effectObject.GetComponent<Notifier>();

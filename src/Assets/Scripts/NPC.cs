@@ -473,7 +473,7 @@ public class NPC : MonoBehaviour {
 		if(Time.time >= nextFire && !GameManager.Instance.isGameOver()) {
 			GameObject bullet;
 
-			bullet = (GameObject)Instantiate(myBullet);
+			bullet = Instantiate(myBullet);
 
 			Vector3 startPoint = bulletStartPoint.position;
 			if(autoAim) { //shoot towards player

@@ -23,7 +23,7 @@ public class NPCBossGun : MonoBehaviour {
 		if(Time.time >= nextFire) {
 			GameObject bullet;
 
-			bullet = (GameObject)Instantiate(myBullet);
+			bullet = Instantiate(myBullet);
 
 			Vector3 startPoint = transform.position;
 			bullet.transform.position = startPoint;

@@ -47,7 +47,7 @@ public class NPCGun : MonoBehaviour {
 		if(Time.time >= nextFire && !GameManager.Instance.isGameOver()) {
 			GameObject bullet;
 			
-			bullet = (GameObject)Instantiate(myBullet);
+			bullet = Instantiate(myBullet);
 
 			Vector3 startPoint = transform.position;
 			if(xzSurface) {

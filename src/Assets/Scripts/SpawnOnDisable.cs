@@ -24,7 +24,7 @@ public class SpawnOnDisable : MonoBehaviour {
            
         }
         else if (prefab) {
-            GameObject newPrefab = (GameObject)Instantiate (prefab, transform.position, Quaternion.identity);
+            GameObject newPrefab = Instantiate (prefab, transform.position, Quaternion.identity);
 
 			if (!newPrefab.activeSelf) {
 				newPrefab.SetActive (true);

@@ -93,8 +93,7 @@ public class SpawnRate : MonoBehaviour {
 
     void CircleSpawn(){
 
-        Vector2 xz = new Vector2();
-        xz = Random.insideUnitCircle.normalized * radius;
+        Vector2 xz = Random.insideUnitCircle.normalized * radius;
 
         Vector3 spawnPoint = player.position + new Vector3( xz.x, 0 , xz.y );
         Vector3 aim = player.position - spawnPoint;

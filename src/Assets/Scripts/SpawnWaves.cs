@@ -66,7 +66,7 @@ public class SpawnWaves : MonoBehaviour {
 
 		spawnTargetScript.NextPos ();
 
-		GameObject enemyClone = (GameObject)Instantiate (enemyPrefab, spawnTarget.position, spawnTarget.rotation);
+		GameObject enemyClone = Instantiate (enemyPrefab, spawnTarget.position, spawnTarget.rotation);
 		enemyClone.name = "enemy_ID" + enemyID;
 
         spawnTargetScript.NextPos();
@@ -86,7 +86,7 @@ public class SpawnWaves : MonoBehaviour {
     void SpawnBoss() {
         spawnTargetScript.NextPos();
 
-        GameObject enemyClone = (GameObject)Instantiate(enemyBossPrefab, spawnTarget.position, spawnTarget.rotation);
+        GameObject enemyClone = Instantiate(enemyBossPrefab, spawnTarget.position, spawnTarget.rotation);
         enemyClone.name = "enemyBoss_ID" + enemyID;
         totalEnemyCount++;
     }

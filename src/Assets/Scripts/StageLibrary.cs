@@ -64,8 +64,8 @@ public class StageLibrary : MonoBehaviour
     {
         if (currentStage != null) Reset();
         PlayerPrefs.SetInt("StageIndex", index);
-        if (GeneralManager.Instance.seasonID<1) currentStage = Instantiate(stages[index].gameObject, Vector3.zero, Quaternion.identity) as GameObject;
-        else currentStage = Instantiate(stages2[index].gameObject, Vector3.zero, Quaternion.identity) as GameObject;
+        if (GeneralManager.Instance.seasonID<1) currentStage = Instantiate(stages[index].gameObject, Vector3.zero, Quaternion.identity);
+        else currentStage = Instantiate(stages2[index].gameObject, Vector3.zero, Quaternion.identity);
         busy = false;
         yield return null;
     }

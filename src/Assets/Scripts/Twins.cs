@@ -39,7 +39,7 @@ public class Twins : MonoBehaviour
 		initSpeed = speed;
 		line = GetComponent<LineRenderer>();
 		
-		GameObject twinX = ( GameObject ) Instantiate( gameObject, transform.position - transform.right * dist, Quaternion.identity );
+		GameObject twinX = Instantiate( gameObject, transform.position - transform.right * dist, Quaternion.identity );
 		twinX.name = "cloned_twin";
 		
 		if( myAnim )

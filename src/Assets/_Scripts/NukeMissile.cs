@@ -25,7 +25,7 @@ public class NukeMissile : MonoBehaviour {
 				return;
 			}
 		}
-		GameObject missile = (GameObject)Instantiate(nukeMissile);
+		GameObject missile = Instantiate(nukeMissile);
 		if (missile == null) {
 			return;
 		}

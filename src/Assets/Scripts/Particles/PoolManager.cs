@@ -189,7 +189,7 @@ public class Pooleri
         pooledObj = new List<GameObject>();
         for (int i = 0; i < pooledCount; i++)
         {
-            GameObject obj = (GameObject)MonoBehaviour.Instantiate(prefab);
+            GameObject obj = MonoBehaviour.Instantiate(prefab);
             obj.name += i;
             obj.SetActive(false);
             MonoBehaviour.DontDestroyOnLoad(obj);

@@ -31,7 +31,7 @@ public class Satellites : MonoBehaviour {
 		birthTime = Time.time;
 		tinyFuckers = new List<GameObject>();
 		for(int i = 0; i < count; i++){
-			GameObject newFucker = Instantiate(prefab) as GameObject;
+			GameObject newFucker = Instantiate(prefab);
 			newFucker.name = "satellite_" + i;
 			tinyFuckers.Add(newFucker);
 		}

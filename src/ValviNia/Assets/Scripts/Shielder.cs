@@ -25,7 +25,7 @@ public class Shielder : MonoBehaviour {
 			Destroy(this);
 			return;
 		}
-		visualShield = Instantiate(shieldPrefab, transform.position, Quaternion.identity) as GameObject;
+		visualShield = Instantiate(shieldPrefab, transform.position, Quaternion.identity);
 		tShield = visualShield.transform;
 		ActivateShield(false);
 	}

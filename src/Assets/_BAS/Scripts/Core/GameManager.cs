@@ -348,7 +348,7 @@ public class GameManager : MonoBehaviour {
         directionArrow = Transform.Instantiate(arrowPrefab);
         directionArrow.gameObject.SetActive(false);
 
-        player = Instantiate(GeneralManager.Instance.getPlayerPrefab(), Vector3.up * flightHeight, Quaternion.identity) as GameObject;
+        player = Instantiate(GeneralManager.Instance.getPlayerPrefab(), Vector3.up * flightHeight, Quaternion.identity);
         player.name = "PELAAJA";
 
         cachedPlayerSettings = player.GetComponent<PlayerSettings>();
@@ -417,7 +417,7 @@ public class GameManager : MonoBehaviour {
         gameOverNote.text = waveText.text;
 
         if (bossHealthbar != null) {
-            cachedHpBar = Instantiate(bossHealthbar) as GameObject;
+            cachedHpBar = Instantiate(bossHealthbar);
             cachedHpBar.SetActive(false);
         }
 
@@ -1023,7 +1023,7 @@ public class GameManager : MonoBehaviour {
 
     void CheckBossWave() {
         if (finalWave && isBossLevel() && bossHealthbar != null) {
-            GameObject ekaHP = Instantiate(bossHealthbar) as GameObject;
+            GameObject ekaHP = Instantiate(bossHealthbar);
         }
     }
 
@@ -2343,7 +2343,7 @@ SoundManager.Instance.MenuClick();
         Vector3 spawnPos = getPlayerTransform().position + vel;
         Vector3 spawnDir = -vel;
 
-        GameObject nro = Instantiate(enemyMissile, spawnPos, Quaternion.LookRotation(spawnDir, this.transform.up)) as GameObject;
+        GameObject nro = Instantiate(enemyMissile, spawnPos, Quaternion.LookRotation(spawnDir, this.transform.up));
     }
 
     void CircleSpawn() {
@@ -2353,7 +2353,7 @@ SoundManager.Instance.MenuClick();
         Vector3 spawnPos = getPlayerTransform().position + new Vector3(vel.x, 0f, vel.y);
         Vector3 spawnDir = getPlayerTransform().position - spawnPos;
 
-        GameObject nro = Instantiate(enemyMissile, spawnPos, Quaternion.LookRotation(spawnDir, this.transform.up)) as GameObject;
+        GameObject nro = Instantiate(enemyMissile, spawnPos, Quaternion.LookRotation(spawnDir, this.transform.up));
     }
 
     void AutoMissiles() {
