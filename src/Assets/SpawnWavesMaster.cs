@@ -115,14 +115,14 @@ public class SpawnWavesMaster : MonoBehaviour
                 startFromWave = GeneralManager.Instance.getContinueWave();
 
                 // Grant the recent powerups again, or a random one
-                var avs = GeneralManager.Instance.getRecentPowerups();
-                if(avs != null)
+                var recentPowerups = GeneralManager.Instance.getRecentPowerups();
+                if(recentPowerups != null)
                 {
-                    if (avs.Count > 0)
+                    if (recentPowerups.Count > 0)
                     {
-                        for (int i = 0; i < avs.Count; i++)
+                        for (int i = 0; i < recentPowerups.Count; i++)
                         {
-                            GameManager.Instance.PowerupPicked(avs[i], false);
+                            GameManager.Instance.PowerupPicked(recentPowerups[i], false);
                         }
                     }
                     else
@@ -209,11 +209,11 @@ public class SpawnWavesMaster : MonoBehaviour
                         {
                             waveCalc = 0;
 
-                            var ppp = spr.enemyType as GameObject;
+                            var rowEnemy = spr.enemyType;
 
-                            if (ppp != null)
+                            if (rowEnemy != null)
                             {
-                                waveCalc += getChildrenHP(ppp.transform);
+                                waveCalc += getChildrenHP(rowEnemy.transform);
                             }
                             waveCalc *= spr.count;
                             total += waveCalc;
@@ -228,11 +228,11 @@ public class SpawnWavesMaster : MonoBehaviour
                         {
                             waveCalc = 0;
 
-                            var ppp = spl.enemyType as GameObject;
+                            var lineEnemy = spl.enemyType;
 
-                            if (ppp != null)
+                            if (lineEnemy != null)
                             {
-                                waveCalc += getChildrenHP(ppp.transform);
+                                waveCalc += getChildrenHP(lineEnemy.transform);
                             }
                             waveCalc *= spl.count;
                             total += waveCalc;
@@ -251,10 +251,10 @@ public class SpawnWavesMaster : MonoBehaviour
     private int getChildrenHP(Transform mother)
     {
         int ret = 0;
-        Hitpoints[] mmm = mother.GetComponentsInChildren<Hitpoints>();
-        if (mmm != null)
+        Hitpoints[] childHitpoints = mother.GetComponentsInChildren<Hitpoints>();
+        if (childHitpoints != null)
         {
-            foreach (Hitpoints hp in mmm)
+            foreach (Hitpoints hp in childHitpoints)
             {
                 ret += hp.hp;
             }

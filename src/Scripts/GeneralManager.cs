@@ -1700,49 +1700,49 @@ public class GeneralManager : MonoBehaviour
 
     public bool isPowerupAboutToUnlock (int i)
     {
-        int care = 5;
+        int margin = 5;
         if (powerupData[i].unlockOverride)
         {
             return false;
         }
         if (powerupData[i].unlockType == UnlockType.waveCount)
         {
-            if (powerupData[i].unlockStep - cumulativeWaveCount < care)
+            if (powerupData[i].unlockStep - cumulativeWaveCount < margin)
             { //when wave difference is closer than something  
                 return true;
             }
         }
         else if (powerupData[i].unlockType == UnlockType.stageClearCount)
         {
-            if (powerupData[i].unlockStep - cumulativeStageCount < care)
+            if (powerupData[i].unlockStep - cumulativeStageCount < margin)
             {
                 return true;
             }
         }
         else if (powerupData[i].unlockType == UnlockType.killCount)
         {
-            if (powerupData[i].unlockStep - cumulativeKillCount < care)
+            if (powerupData[i].unlockStep - cumulativeKillCount < margin)
             {
                 return true;
             }
         }
         else if (powerupData[i].unlockType == UnlockType.powerupsUsed)
         {
-            if (powerupData[i].unlockStep - cumulativePowerupCount < care)
+            if (powerupData[i].unlockStep - cumulativePowerupCount < margin)
             {
                 return true;
             }
         }
         else if (powerupData[i].unlockType == UnlockType.highestStage)
         {
-            if (powerupData[i].unlockStep - getHighestStageCompleted() < care)
+            if (powerupData[i].unlockStep - getHighestStageCompleted() < margin)
             {
                 return true;
             }
         }
         else if (powerupData[i].unlockType == UnlockType.deathCount)
         {
-            if (powerupData[i].unlockStep - cumulativeDeathCount < care)
+            if (powerupData[i].unlockStep - cumulativeDeathCount < margin)
             {
                 return true;
             }
@@ -2228,17 +2228,17 @@ public class GeneralManager : MonoBehaviour
     public void BrowseStartWave(int dir)
     {
         int maxWave = 30;
-        int signumWave = startWave;
-        signumWave += dir;
-        if (signumWave > maxWave)
+        int newWave = startWave;
+        newWave += dir;
+        if (newWave > maxWave)
         {
-            signumWave = maxWave;
+            newWave = maxWave;
         }
-        else if (signumWave < 1)
+        else if (newWave < 1)
         {
-            signumWave = 1;
+            newWave = 1;
         }
-        SetStartWave(signumWave);
+        SetStartWave(newWave);
     }
 
     public void SetStartWave(int wav)

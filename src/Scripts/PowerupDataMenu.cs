@@ -11,11 +11,11 @@ public class PowerupDataMenu : MonoBehaviour
     public Text myText;
     private bool isPressed = false;
 
-    public void UpdateData(string o, Sprite s, string t)
+    public void UpdateData(string title, Sprite sprite, string text)
     {
-        this.myTitle.text = o;
-        this.myImage.sprite = s;
-        this.myText.text = t;
+        this.myTitle.text = title;
+        this.myImage.sprite = sprite;
+        this.myText.text = text;
     }
 
     public void AnyButtonPressed(bool status)

@@ -12,7 +12,7 @@ public class RailCtrl : MonoBehaviour {
     private float minLapSpeed = 10f;
     private float maxLapSpeed = 70f;
     private float radius = 100f;
-    private float refe;
+    private float lapSpeedVelocity;
 
     private int rotDir;
     private int previousRotDir;
@@ -38,7 +38,7 @@ public class RailCtrl : MonoBehaviour {
             this.lapSpeed = minLapSpeed;
         }
 
-        this.lapSpeed = Mathf.SmoothDamp(this.lapSpeed, this.maxLapSpeed, ref refe, 1.5f);
+        this.lapSpeed = Mathf.SmoothDamp(this.lapSpeed, this.maxLapSpeed, ref lapSpeedVelocity, 1.5f);
         this.origo = GameManager.Instance.getMovingOrigo(); // For completing the order of method calls.
 
         this.radius = GameManager.Instance.getCurrentBorderRadius();

@@ -43,12 +43,12 @@ public class ResolutionPreset : MonoBehaviour {
             PlayerPrefs.SetString("CurrentResolution", newResolution); // Temporal value, not to override original value from settings.
         }
         
-        int cc = PlayerPrefs.GetInt("BootCount");
+        int bootCount = PlayerPrefs.GetInt("BootCount");
 
-        if (cc < 999)
+        if (bootCount < 999)
         {
-            cc++;
-            PlayerPrefs.SetInt("BootCount", cc);
+            bootCount++;
+            PlayerPrefs.SetInt("BootCount", bootCount);
         }
 
         string slevel = "title"; // For first time empty savedData and PlayerPrefs. Will be forced to the other listed levels "rate" and "agreement" in order.

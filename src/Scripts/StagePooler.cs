@@ -81,9 +81,9 @@ public class StagePooler : MonoBehaviour
         return (this.gridSquares - 1) / 2;
     }
 
-    public bool isTaken(Vector2 tmp)
+    public bool isTaken(Vector2 gridPoint)
     {
-        return this.takenGridPoints.Contains(tmp);
+        return this.takenGridPoints.Contains(gridPoint);
     }
 
     public bool isBusy()
@@ -91,19 +91,19 @@ public class StagePooler : MonoBehaviour
         return this.busyGos.Count > 0;
     }
 
-    public void AddGridPoint(Vector2 tmp)
+    public void AddGridPoint(Vector2 gridPoint)
     {
-        if (!this.takenGridPoints.Contains(tmp))
+        if (!this.takenGridPoints.Contains(gridPoint))
         {
-            this.takenGridPoints.Add(tmp);
+            this.takenGridPoints.Add(gridPoint);
         }
     }
 
-    public void RemoveGridPoint(Vector2 tmp)
+    public void RemoveGridPoint(Vector2 gridPoint)
     {
-        if (this.takenGridPoints.Contains(tmp) && tmp != Vector2.zero)
+        if (this.takenGridPoints.Contains(gridPoint) && gridPoint != Vector2.zero)
         {
-            this.takenGridPoints.Remove(tmp);
+            this.takenGridPoints.Remove(gridPoint);
         }
     }
 

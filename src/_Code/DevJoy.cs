@@ -4,7 +4,7 @@ public class DevJoy : MonoBehaviour {
     public Transform player;
     public Transform gun;
     private Vector3 playerDir, gunDir;
-    Vector2 tmp;
+    Vector2 gunInput;
 
     float treshold = 0.15f;
 
@@ -32,20 +32,20 @@ public class DevJoy : MonoBehaviour {
         player.Translate(playerDir*Time.deltaTime,Space.World);
 
         if (Input.GetKey(KeyCode.I))
-            tmp.y = Mathf.Lerp(tmp.y,1f,Time.deltaTime *10f);
+            gunInput.y = Mathf.Lerp(gunInput.y,1f,Time.deltaTime *10f);
         else if (Input.GetKey(KeyCode.K))
-            tmp.y = Mathf.Lerp(tmp.y,-1f,Time.deltaTime *10f);
+            gunInput.y = Mathf.Lerp(gunInput.y,-1f,Time.deltaTime *10f);
         else
-            tmp.y = Mathf.Lerp(tmp.y,0f,Time.deltaTime *10f);
+            gunInput.y = Mathf.Lerp(gunInput.y,0f,Time.deltaTime *10f);
 
         if (Input.GetKey(KeyCode.J))
-            tmp.x = Mathf.Lerp(tmp.x,-1f,Time.deltaTime *10f);
+            gunInput.x = Mathf.Lerp(gunInput.x,-1f,Time.deltaTime *10f);
         else if (Input.GetKey(KeyCode.L))
-            tmp.x = Mathf.Lerp(tmp.x,1f,Time.deltaTime *10f);
+            gunInput.x = Mathf.Lerp(gunInput.x,1f,Time.deltaTime *10f);
         else 
-            tmp.x = Mathf.Lerp(tmp.x,0f,Time.deltaTime *10f);
+            gunInput.x = Mathf.Lerp(gunInput.x,0f,Time.deltaTime *10f);
 
-        gunDir = Vector3.forward * tmp.y + Vector3.right * tmp.x;
+        gunDir = Vector3.forward * gunInput.y + Vector3.right * gunInput.x;
         gunDir = Quaternion.Euler(0,45,0)*gunDir;
         Quaternion aseenLooki = Quaternion.LookRotation(gunDir, Vector3.up);
         gun.rotation = aseenLooki;

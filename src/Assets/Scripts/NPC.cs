@@ -416,9 +416,9 @@ public class NPC : MonoBehaviour {
 
 	void PrepareTeleport() {
 		if(dashUnsharp > 0f) {
-			Vector3 wantedRotation = GameManager.Instance.getPlayerPos();
+			Vector3 playerPos = GameManager.Instance.getPlayerPos();
 
-			this.targetRotation = Quaternion.LookRotation(wantedRotation - transform.position);
+			this.targetRotation = Quaternion.LookRotation(playerPos - transform.position);
 			this.targetRotation.y += Random.Range(-dashUnsharp, dashUnsharp);
 			this.targetRotation.x = 0;
 			this.targetRotation.z = 0;

@@ -200,9 +200,9 @@ public class PlayerGun : MonoBehaviour {
 			break;
 			
 		case TargetingMode.autoFrontSide: // FIRES TO THE CLOSEST TARGET IN FRONT AND/OR SIDE
-			Transform tt = GameManager.Instance.getEnemyTargetFront();
-			if (tt != null) {
-				Fire(tt.position - gunTransform.position);
+			Transform frontTarget = GameManager.Instance.getEnemyTargetFront();
+			if (frontTarget != null) {
+				Fire(frontTarget.position - gunTransform.position);
 			}
 			break;
 			
@@ -298,9 +298,9 @@ public class PlayerGun : MonoBehaviour {
 		case BulletType.homing:
 			g = PoolManager.Instance.GetPrefab("homing");
 			if (g != null) {
-				GameObject ff = GameManager.Instance.FindClosestEnemy(15000);
-				if (ff != null) {
-					g.GetComponent<BulletMovement>().SetHoming (ff.transform);
+				GameObject closestEnemy = GameManager.Instance.FindClosestEnemy(15000);
+				if (closestEnemy != null) {
+					g.GetComponent<BulletMovement>().SetHoming (closestEnemy.transform);
 				}
 			}
 			break;

@@ -6,14 +6,14 @@ using UnityEngine.UI;
 [RequireComponent( typeof( Image ) )]
 public class AnimImageAlpha : MonoBehaviour
 {
-	private Image tmp;
+	private Image image;
 	public float minAlpha = 0.4f;
 	private float maxAlpha = 0.6f;
 	private Color alphaAnim = new Color( 1, 1, 1, 0.4f );
 	
 	void Start()
 	{
-		tmp = GetComponent<Image>();
+		image = GetComponent<Image>();
 		minAlpha = Mathf.Clamp( minAlpha, 0, 0.8f );
 		maxAlpha = 1 - minAlpha;
 		alphaAnim.a = 1;
@@ -22,7 +22,7 @@ public class AnimImageAlpha : MonoBehaviour
 	void Update()
 	{
 		alphaAnim.a = minAlpha + Mathf.PingPong( Time.time * 2, maxAlpha );
-		tmp.color = alphaAnim;
+		image.color = alphaAnim;
 	}
 	
 }

@@ -1154,13 +1154,13 @@ public class GameManager : MonoBehaviour {
 
 
         if (isEndlessStage() && GPManager.Instance != null) {
-            string sttge = currentWave.ToString();
-            long sttge_long = long.Parse(sttge);
+            string waveNr = currentWave.ToString();
+            long waveNr_long = long.Parse(waveNr);
 
             if (GeneralManager.Instance.seasonID < 1) {
-                GPManager.Instance.ReportScore("LEADERBOARD_ENDLESS_ID", sttge_long); // endless id
+                GPManager.Instance.ReportScore("LEADERBOARD_ENDLESS_ID", waveNr_long); // endless id
             } else {
-                GPManager.Instance.ReportScore("LEADERBOARD_ENDLESS_CHRISTMAS_ID", sttge_long); // endless : christmas id
+                GPManager.Instance.ReportScore("LEADERBOARD_ENDLESS_CHRISTMAS_ID", waveNr_long); // endless : christmas id
             }
 
             if ( currentWave > 99 ) {
