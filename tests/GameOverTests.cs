@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// Play a stage (issue 4, items 7-9): game over, retry and continue; endless survival; pause and its options.
+// Play a stage: game over, retry and continue; endless survival; pause and its options.
 public class GameOverTests
 {
     // Select: endless survival from the chosen start wave (the first OK starts at wave 1).

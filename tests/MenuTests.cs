@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// Menus (issue 5, items 1-5): boot routing, title, select, scene changes, exit; then the heli unlock, stage gate and boot routing rules.
+// Menus: boot routing, title, select, scene changes, exit; then the heli unlock, stage gate and boot routing rules.
 public class MenuTests
 {
     // Runs the host on the typed input; returns what it printed, and in log the console (Debug.Log, OpenURL).

@@ -4,7 +4,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Play a stage (issue 4, items 3-6): dash, powerups and the HUD slots, the border, the anti-camping missiles.
+// Play a stage: dash, powerups and the HUD slots, the border, the anti-camping missiles.
 public class PowerupTests
 {
     // The player at the keys: each next typed line is chosen from what the game shows at that moment (null, or 40 s of play, ends the run).

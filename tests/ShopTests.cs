@@ -8,7 +8,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// Shop, saves and tools (issue 5, items 6, 8 and 9); then the purchase and save rules.
+// Shop, saves and tools; then the purchase and save rules.
 public class ShopTests
 {
     static readonly string[] products = { "heli100_remove_ads", "heli100_vehicles", "heli100_powerups" };
